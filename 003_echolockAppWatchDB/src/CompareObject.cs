@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace echolockAppWatch.DB
+{
+    static class CompareObject
+    {
+        /// <summary>
+        /// Only properties named here are compared. All others are ignored.
+        /// </summary>
+        static List<string> exception = new List<string>()
+        { 
+            "AppWatcher",
+            "ConsolidateTiming",
+            "DBPushTiming",
+            "IsConsolidate",
+            "OfflineTime",
+            "WorkDays"
+        };
+
+        internal static bool Compare<T>(T obj1, T obj2)
+        {
+            bool IsSame = true;
+            bool IsSameList = false;
+
+            foreach (PropertyInfo property in obj1.GetType().GetProperties())
+            {
+                try
+                {
+                    // If obj2 has no property with this name, the next line throws and the
+                    // property is skipped.
+                    PropertyInfo technicalAssignment = obj2.GetType().GetProperty(property.Name);
+                    if (exception.Contains(technicalAssignment.Name))
+                    {
+                        if (property.PropertyType.Name.Equals("List`1"))
+                        {
+                            try
+                            {
+                                dynamic value1 = property.GetValue(obj1, null);
+                                dynamic value2 = technicalAssignment.GetValue(obj2, null);
+
+                                int value1Count = value1.Count;
+                                int value2Count = value2.Count;
+                                // Equal counts are checked first, so every obj1 item must use up
+                                // exactly one obj2 item. Two empty lists count as the same.
+                                if (value1Count == value2Count)
+                                {
+                                    int value1CountCopy = value1.Count - 1;
+
+                                    while (value1CountCopy > -1)
+                                    {
+                                        IsSameList = false;
+                                        int value2Copy = value2.Count - 1;
+
+                                        while (value2Copy > -1)
+                                        {
+                                            // Items are compared by calling Compare again, which
+                                            // looks only at their watched properties. Two items
+                                            // with none of those properties always count as equal.
+                                            if (Compare(value1[value1CountCopy], value2[value2Copy]))
+                                            {
+                                                // Each matched item is removed from obj2's list so
+                                                // it cannot match a second item from obj1, which
+                                                // makes duplicates count correctly. This changes the
+                                                // list held by obj2.
+                                                value2.Remove(value2[value2Copy]);
+                                                value2Copy = -1;
+                                                IsSameList = true;
+                                            }
+
+                                            // Reaching index 0 without a match means this obj1
+                                            // item has no partner, so the copies differ.
+                                            if (!IsSameList && value2Copy == 0)
+                                            {
+                                                return false;
+                                            }
+
+                                            value2Copy--;
+                                        }
+                                        value1CountCopy--;
+                                    }
+                                }
+                                else
+                                {
+                                    return false;
+                                }
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
+                        else if (!property.GetValue(obj1, null).Equals(technicalAssignment.GetValue(obj2, null)))
+                        {
+                            if (exception.Contains(property.Name))
+                            {
+                                IsSame = false;
+                                return IsSame;
+                            }
+                        }
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            // Stays true unless a watched property differed.
+            return IsSame;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using System;
+
+namespace OtherSvcEL.Helper
+{
+    class JsonValidator
+    {
+        /// <summary>
+        /// True when the text deserializes to T without throwing; null or malformed input gives
+        /// false.
+        /// </summary>
+        private static bool IsValidJson<T>(string data)
+        {
+            bool isValid = true;
+            Type t = typeof(T);
+            try
+            {
+                JsonConvert.DeserializeObject(data, t);
+            }
+            catch (Exception)
+            {
+                isValid = false;
+            }
+            return isValid;
+        }
+    }
+}

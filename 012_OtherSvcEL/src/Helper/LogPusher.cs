@@ -1,0 +1,204 @@
+using ELBL;
+using ELBL.Directories;
+using ELBL.Logging;
+using ELCrypt;
+using ELMod.Logging;
+using ELMod.Scheduler;
+using Newtonsoft.Json;
+using OtherSvcEL.Config;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FileInfo = ELBL.Directories.FileInfo;
+
+namespace OtherSvcEL.Helper
+{
+    class LogPusher
+    {
+        private const string LogKey = "YOUR_LOG_ENCRYPTION_KEY";
+
+        /// <summary>
+        /// When the endpoint is known, logs are pushed only if the connection check passes;
+        /// otherwise result stays true even though nothing was sent.
+        /// </summary>
+        internal static bool Send(LogPushRequest logPushRequest)
+        {
+            bool result = true;
+            try
+            {
+                BaseURLDTO logAPIEndpoint = ServiceNames.GetBaseUrl(logPushRequest.ServiceName);
+                if (logAPIEndpoint != null && !string.IsNullOrEmpty(logAPIEndpoint.BaseURL))
+                {
+                    if (ELBL.DB.HttpReq.ReviewConnection(logAPIEndpoint.BaseURL, logAPIEndpoint.EndPoint))
+                    {
+                        result = SendLog(logPushRequest);
+                    }
+                }
+                else
+                {
+                    // With no configured base URL the push is attempted directly.
+                    result = SendLog(logPushRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                Logs.LogTest("LogPushRequest: " + Logs.ErrorInfoLoop(ex) + " " + DateTime.Now);
+                result = false;
+                ELBL.Logging.Logger.WriteLog(new ErrorLogModel
+                {
+                    ErrorMessage = Logs.ErrorInfoLoop(ex),
+                    ErrorOn = DateTime.UtcNow,
+                    EventDetails = "LogPusher.Send " + logPushRequest.ApiPath,
+                    HostName = Environment.MachineName,
+                    UserAccount = FileInfo.username,
+                    ServiceTag = FileInfo.serviceTag
+                }, FileInfo.configErrStgFile, LogKey);
+            }
+            return result;
+        }
+
+        private static bool SendLog(LogPushRequest logPushRequest)
+        {
+            bool result = false;
+
+            // Staged lines are appended to the landing file first so lines left unsent from
+            // earlier runs are retried together with new ones.
+            LandingMovement(logPushRequest.StagingFile, logPushRequest.LandingFile);
+            if (File.Exists(logPushRequest.LandingFile))
+            {
+                List<string> csvLines = File.ReadAllLines(logPushRequest.LandingFile).ToList();
+                // Error logs are merged before sending so repeated errors go out once.
+                if (logPushRequest.ApiPath.ToLower().Contains("error"))
+                {
+                    csvLines = GroupError(csvLines);
+                }
+
+                // GroupError can return null, which skips sending.
+                if (csvLines != null && csvLines.Any())
+                {
+                    List<int> toRemove = new List<int>();
+                    for (int i = 0; i < csvLines.Count; i++)
+                    {
+                        // An empty line leaves result unchanged, so it is removed if the previous
+                        // line succeeded.
+                        if (!string.IsNullOrEmpty(csvLines[i]))
+                        {
+                            result = ELBL.Logging.Logger.SendLog(Crypto.Decrypt(csvLines[i], logPushRequest.Password), logPushRequest.ServiceName, logPushRequest.ApiPath);
+                        }
+                        if (result)
+                        {
+                            toRemove.Add(i);
+                        }
+                    }
+                    if (toRemove != null && toRemove.Any())
+                    {
+                        // Removes from the highest index down so earlier indexes stay valid, e.g.
+                        // removing 1 and 3 from five lines deletes 3 then 1.
+                        for (int i = toRemove.Count - 1; i >= 0; i--)
+                        {
+                            csvLines.RemoveAt(toRemove[i]);
+                        }
+                        try
+                        {
+                            // Only lines that failed to send stay in the landing file for the next
+                            // run.
+                            File.WriteAllLines(logPushRequest.LandingFile, csvLines);
+                        }
+                        catch (Exception ex)
+                        {
+                            Logs.LogTest("LogPushRequest - WriteAllLines: " + Logs.ErrorInfoLoop(ex) + " " + DateTime.Now);
+                            ELBL.Logging.Logger.WriteLog(new ErrorLogModel
+                            {
+                                ErrorMessage = Logs.ErrorInfoLoop(ex),
+                                ErrorOn = DateTime.UtcNow,
+                                EventDetails = "LogPusher.Send.File.WriteAllLines" + logPushRequest.ApiPath,
+                                HostName = Environment.MachineName,
+                                UserAccount = FileInfo.username,
+                                ServiceTag = FileInfo.serviceTag
+                            }, FileInfo.configErrStgFile, LogKey);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        private static bool LandingMovement(string stagingFile, string landingFile)
+        {
+            string currentFile = string.Empty;
+            try
+            {
+                if (File.Exists(stagingFile))
+                {
+                    currentFile = Path.GetFileNameWithoutExtension(stagingFile);
+                    string[] csvLines = File.ReadAllLines(stagingFile);
+                    if (csvLines != null && csvLines.Length > 0)
+                    {
+                        File.AppendAllLines(landingFile, csvLines);
+                        // The staging file is emptied, not deleted, only after its lines are
+                        // safely appended.
+                        File.WriteAllText(stagingFile, string.Empty);
+                        return true;
+                    }
+                    return true;
+                }
+                return false;
+            }
+            catch (Exception ex)
+            {
+                ELBL.Logging.Logger.WriteLog(new ErrorLogModel
+                {
+                    ErrorMessage = Logs.ErrorInfoLoop(ex),
+                    ErrorOn = DateTime.UtcNow,
+                    EventDetails = "LogPusher.LandingMovement " + currentFile,
+                    HostName = Environment.MachineName,
+                    UserAccount = FileInfo.username,
+                    ServiceTag = FileInfo.serviceTag
+                }, FileInfo.configErrStgFile, LogKey);
+                return false;
+            }
+        }
+        /// <summary>
+        /// Decrypts every line with the fixed log key, groups by message, event and user, keeps the
+        /// latest entry's time, host and tag, and re-encrypts the result.
+        /// </summary>
+        private static List<string> GroupError(List<string> currentErrors)
+        {
+            List<string> responseModels = null;
+            List<ErrorLogModel> errorLogModels = new List<ErrorLogModel>();
+            if (currentErrors != null && currentErrors.Any())
+            {
+                responseModels = currentErrors;
+                try
+                {
+                    for (int i = 0; i < currentErrors.Count; i++)
+                    {
+                        // Lines are decrypted in place; if decryption or parsing fails partway,
+                        // the mix of decrypted and still-encrypted lines is returned, because
+                        // responseModels refers to the same list.
+                        currentErrors[i] = Crypto.Decrypt(currentErrors[i], LogKey);
+                        errorLogModels.Add(JsonConvert.DeserializeObject<ErrorLogModel>(currentErrors[i]));
+                    }
+                    responseModels = errorLogModels.GroupBy(x => new { x.ErrorMessage, x.EventDetails, x.UserAccount })
+                        .Select(x => new ErrorLogModel
+                        {
+                            ErrorMessage = x.Key.ErrorMessage,
+                            EventDetails = x.Key.EventDetails,
+                            ErrorOn = x.LastOrDefault().ErrorOn,
+                            HostName = x.LastOrDefault().HostName == null ? x.LastOrDefault().ComputerName : x.LastOrDefault().HostName,
+                            ServiceTag = x.LastOrDefault().ServiceTag,
+                            UserAccount = x.Key.UserAccount
+                        }).Select(x => JsonConvert.SerializeObject(x)).ToList();
+                    responseModels = responseModels.Select(x => Crypto.Encrypt(x, LogKey)).ToList();
+                }
+                catch { }
+            }
+            return responseModels;
+        }
+    }
+}
