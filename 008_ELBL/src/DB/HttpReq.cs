@@ -1,7 +1,5 @@
 using ELMod;
-using ELMod.CursorUse;
 using ELMod.DM;
-using ELMod.Review;
 using Newtonsoft.Json;
 using System;
 using System.Configuration;
@@ -28,13 +26,13 @@ namespace ELBL.DB
         /// Read on every access; a missing, empty or non-boolean "IsWriteLog" setting means no
         /// logging instead of throwing.
         /// </summary>
-        private static bool IsLocalLog
+        internal static bool IsLocalLog
         {
             get
             {
                 try
                 {
-                    return Convert.ToBoolean(ConfigurationManager.AppSettings["IsWriteLog"]);
+                    return Convert.ToBoolean(System.Configuration.ConfigurationManager.AppSettings["IsWriteLog"]);
                 }
                 catch (Exception)
                 {

@@ -9,7 +9,7 @@ namespace ELBL.DB
 {
     public class TokenInfo
     {
-        private static string ApiBaseUrl = "https://gateway.example/ELPGatewayService/api/";
+        private static string ApiBaseUrl = System.Configuration.ConfigurationManager.AppSettings["ELPGatewayUrl"] ?? "https://gateway.example/ELPGatewayService/api/";
 
         /// <summary>
         /// 檢查GateWay連線是否可用

@@ -1,5 +1,5 @@
 using ELPPasswordChange.DTO;
-using ELPPasswordChange.Helper;
+using ELCrypt;
 using ELPPasswordChange.Library;
 using Newtonsoft.Json;
 using System;

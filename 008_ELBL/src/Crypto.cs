@@ -3,18 +3,18 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
-namespace ELPPasswordChange.Helper
+namespace ELCrypt
 {
     /// <summary>
     /// String-level AES-256-CBC with a PBKDF2-derived key and IV. Encrypt and Decrypt must keep the
     /// same salt, iteration count and sizes, or old records stop decrypting.
     /// </summary>
-    class Crypto
+    public class Crypto
     {
         /// <summary>
         /// Returns null for null input and treats a null password as empty. Output is Base64.
         /// </summary>
-        internal static string Encrypt(string inputText, string password)
+        public static string Encrypt(string inputText, string password)
         {
             if (inputText == null)
             {
@@ -38,7 +38,7 @@ namespace ELPPasswordChange.Helper
             return Convert.ToBase64String(bytesEncrypted);
         }
 
-        internal static string Decrypt(string encryptedText, string password)
+        public static string Decrypt(string encryptedText, string password)
         {
             if (encryptedText == null)
             {
