@@ -9,6 +9,7 @@ using ELMod.Authentication;
 using ELMod.Logging;
 using ELMod.PCInfo;
 using ELMod.Updater;
+using ELTerminal;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -85,6 +86,22 @@ namespace Tests
             File.WriteAllText(file, "[{\"EventName\":\"FromFile\"}]");
             timers = ConfigurationManager.ReadConfigurations<UserHostModel, ServiceTimerModel>(file, host, "ELPConfigurationAppService", "api/Configuration/GetServiceTimers");
             Assert.Equal("FromFile", Assert.Single(timers).EventName);
+        }
+
+        [Fact]
+        public void TerminalSessionOfThisMachine()
+        {
+            var manager = new TerminalServicesManager();
+            using (ITerminalServer server = manager.GetRemoteServer(Environment.MachineName))
+            {
+                server.Open();
+                var session = server.GetSession(1);
+                Assert.Equal(Environment.UserName, session.UserAccount.ToString().Split('\\')[1]);
+                Assert.Equal(Environment.MachineName, session.ClientName, StringComparer.OrdinalIgnoreCase);
+                Assert.Equal(RemoteMessageBoxResult.Ok, session.MessageBox("hello", "EchoLock", RemoteMessageBoxButtons.Ok, RemoteMessageBoxIcon.Asterisk,
+                    RemoteMessageBoxDefaultButton.Button1, RemoteMessageBoxOptions.None, TimeSpan.Zero, true));
+            }
+            Assert.Throws<InvalidOperationException>(() => manager.GetRemoteServer("no-such-host").Open());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace ELTerminal
         public static extern void WTSCloseServer(IntPtr hServer);
 
         [DllImport("wtsapi32.dll")]
-        public static extern bool WTSQuerySessionInformation(IntPtr hServer, int sessionId, WTS_INFO_CLASS wtsInfoClass, out IntPtr ppBuffer, out int pBytesReturned);
+        public static extern bool WTSQuerySessionInformation(IntPtr hServer, int sessionId, WTS_INFO_CLASS wtsInfoClass, out IntPtr ppBuffer, out uint pBytesReturned);
 
         [DllImport("wtsapi32.dll")]
         public static extern void WTSFreeMemory(IntPtr pMemory);
@@ -143,7 +143,7 @@ namespace ELTerminal
         private string Query(WTS_INFO_CLASS infoClass)
         {
             IntPtr buffer;
-            int bytes;
+            uint bytes;
             if (!WtsApi.WTSQuerySessionInformation(server.Handle, sessionId, infoClass, out buffer, out bytes))
                 return string.Empty;
             try

@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Starts one program of the suite the way its users would, under Mono, with the stand-ins in place:
+#   bash stubs/run.sh 001|005|006|012 [arguments]
+set -eu
+root=$(cd "$(dirname "$0")/.." && pwd)
+part=$1; shift
+project=$(ls "$root/$part"_*/*.csproj)
+dotnet build "$project" -nologo -v q >&2
+out=$(dirname "$project")/bin/Debug/net48
+bash "$root/stubs/win32/install.sh" "$out"
+bash "$root/stubs/server/start.sh" > /dev/null
+exe=$(basename "$project" .csproj).exe
+cd "$out"
+case "$part" in
+  001) exec mono "$exe" "$@" ;;
+  005|006) exec xvfb-run -a mono "$exe" "$@" ;;
+  012) exec mono-service -l:"$out/$exe.lock" "$exe" "$@" ;;
+  *) echo "not a program started here: $part" >&2; exit 2 ;;
+esac
