@@ -92,7 +92,9 @@ app.MapPost("/ciso/Home/UploadEventLogs", async (HttpRequest req) =>
 var echolock = app.MapGroup("/echolock/api");
 echolock.MapGet("Common/GetBreakReasonLookup", () => Json(data["breakReasons"]));
 echolock.MapGet("Token/GetAccessToken", () => { var t = Issue(); return Json(new { AccessToken = t.Token, ExpiresOn = t.Expiry }); });
-echolock.MapPost("LockEvents/Insert", (HttpRequest req, JsonNode body) => Insert(req, "LockEvents", body, (string)body["UserAccount"]));
+echolock.MapPost("LockEvents/Insert", (HttpRequest req, JsonNode body) => (int)body["EventTypeId"]! < 0
+    ? Guarded(req, () => Json("Unknown event type " + body["EventTypeId"]))
+    : Insert(req, "LockEvents", body, (string)body["UserAccount"]));
 echolock.MapPost("AppWatch/Insert", (HttpRequest req, JsonNode body) => Insert(req, "AppWatch", body, (string)body["UserAccount"]));
 echolock.MapPost("AppWatch/InsertConsolidated", (HttpRequest req, JsonArray body) =>
     Insert(req, "AppWatchConsolidated", body, body.Select(r => (string)r?["UserAccount"]).ToArray()));

@@ -198,7 +198,7 @@ namespace EchoLockBL.Database
                             {
                                 // If the service is unreachable, no line is marked and the whole
                                 // file stays queued for a later run.
-                                bool check = ServerApiCalls.ReviewDBConnection();
+                                bool check = ReviewDBConnection();
 
                                 if (check)
                                 {
@@ -274,7 +274,7 @@ namespace EchoLockBL.Database
             {
                 // The failure is logged only while the service is reachable, because the error log
                 // itself is uploaded to that service.
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message.ToString());
                 }
@@ -316,7 +316,7 @@ namespace EchoLockBL.Database
                     {
                         if (inputString.Length != 0)
                         {
-                            bool check = ServerApiCalls.ReviewDBConnection();
+                            bool check = ReviewDBConnection();
 
                             if (check)
                             {
@@ -382,7 +382,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     ManageErrorLog.WriteServerErrorLog(UserAccount, GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message.ToString());
                 }
@@ -495,7 +495,7 @@ namespace EchoLockBL.Database
                     {
                         if (inputString.Length != 0)
                         {
-                            bool check = ServerApiCalls.ReviewDBConnection();
+                            bool check = ReviewDBConnection();
 
                             if (check)
                             {
@@ -554,7 +554,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     // Sharing violations on the queue files are expected while another writer has
                     // them open, so they are not logged.
@@ -593,7 +593,7 @@ namespace EchoLockBL.Database
 
                     if (inputString.Length != 0)
                     {
-                        bool check = ServerApiCalls.ReviewDBConnection();
+                        bool check = ReviewDBConnection();
 
                         if (check)
                         {
@@ -651,7 +651,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     if (!ex.ToString().Contains("it is being used by another process"))
                     {
@@ -732,7 +732,7 @@ namespace EchoLockBL.Database
                 {
                     Type type = typeof(LockErrorLogsDTO);
                     string strErrLog = string.Empty;
-                    bool check = ServerApiCalls.ReviewDBConnection();
+                    bool check = ReviewDBConnection();
                     if (check)
                     {
                         for (int i = 0; i < inputString.Length; i++)
@@ -790,7 +790,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Error DBImport", ex.Message.ToString());
                 }
@@ -848,7 +848,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                if (ServerApiCalls.ReviewDBConnection())
+                if (ReviewDBConnection())
                 {
                     ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Create Reason File", ex.Message.ToString());
                 }

@@ -1,5 +1,6 @@
 using EchoLockBL.Helper;
 using EchoLockBL.Library;
+using EchoLockEnum = ELBL.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 
-namespace SelneRio.BreakReason
+namespace EchoLockBL.EnDe_Crypt
 {
     /// <summary>
     /// This class which provides the encryption and decryption methods for an input and output

@@ -1,0 +1,17 @@
+using System;
+
+namespace EchoLockBL.SysInfo
+{
+    public class GetSysTime
+    {
+        public static DateTime CurrentUTCTime()
+        {
+            return DateTime.UtcNow;
+        }
+
+        public static string GetLocalTimeZone()
+        {
+            return TimeZoneInfo.Local.Id;
+        }
+    }
+}
