@@ -13,7 +13,8 @@ exe=$(basename "$project" .csproj).exe
 cd "$out"
 case "$part" in
   001) exec mono "$exe" "$@" ;;
-  005|006) exec xvfb-run -a mono "$exe" "$@" ;;
+  # A window opens on the display in DISPLAY, else on a new Xvfb display.
+  005|006) if [ -n "${DISPLAY:-}" ]; then exec mono "$exe" "$@"; else exec xvfb-run -a mono "$exe" "$@"; fi ;;
   012) exec mono-service -l:"$out/$exe.lock" "$exe" "$@" ;;
   *) echo "not a program started here: $part" >&2; exit 2 ;;
 esac

@@ -45,7 +45,7 @@ namespace Tests
             Assert.Equal(4, reason.ReasonId);
             var denied = JsonConvert.DeserializeObject<LockEventsDTO>(lines[2]);
             Assert.Equal(4, denied.EventTypeId);
-            Assert.Equal("PC1", denied.ComputerName);
+            Assert.Equal("PC9", denied.ComputerName);
 
             SessionManage.WriteUnlockSessionEventLog(1, "SessionUnlock", DateTime.UtcNow);
             var unlock = JsonConvert.DeserializeObject<LockEventsDTO>(Assert.Single(File.ReadAllLines(FileLocation.UnlockEventPath)));

@@ -8,6 +8,9 @@ using Microsoft.Win32;
 using SelneRio.ServerApi.Model;
 using Xunit;
 
+// Tests share the parts' static state (file folders, flags), so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     public class ModelTests

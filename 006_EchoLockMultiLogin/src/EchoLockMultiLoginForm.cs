@@ -8,7 +8,7 @@ using EchoLockBL.Database;
 using EchoLockBL.ErrorLog;
 using EchoLockBL.SessionWrapper;
 using EchoLockBL.SysInfo;
-using EchoLockBL.Terminal;
+using ELTerminal;
 using EchoLockBL;
 
 namespace EchoLockMultiLogin
@@ -71,7 +71,7 @@ namespace EchoLockMultiLogin
                 pcType = SysInformation.ReviewPCLap();
                 if (pcType == "Desktop")
                 {
-                    _isConnect = ServerApiCalls.ReviewDBConnection();
+                    _isConnect = DBConnection.ReviewDBConnection();
                     if (_isConnect)
                     {
                         btn_Cancel.Cursor = Cursors.Hand;
@@ -81,8 +81,8 @@ namespace EchoLockMultiLogin
                         btn_oldSessionKill.Enabled = false;
                         btn_Logon.Enabled = false;
 
-                        // Passes the token as currently held. The call returns false only when the
-                        // service call throws.
+                        // The call returns false only when the service call throws.
+                        GetToken();
                         bool Success = MultiSessionReview(Environment.UserName, Environment.UserDomainName, _Token);
                         if (Success)
                         {
@@ -326,6 +326,9 @@ namespace EchoLockMultiLogin
         {
             try
             {
+                CreateLogonLog();
+                GetUserConfig();
+                OpenApplication();
                 try
                 {
                     Process.Start("C:\\WINDOWS\\SYSTEM32\\USERINIT.EXE");
@@ -346,6 +349,9 @@ namespace EchoLockMultiLogin
         {
             try
             {
+                CreateLogonLog();
+                GetUserConfig();
+                OpenApplication();
                 try
                 {
                     Process.Start("C:\\WINDOWS\\SYSTEM32\\USERINIT.EXE");

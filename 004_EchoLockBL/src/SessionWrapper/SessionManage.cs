@@ -333,7 +333,7 @@ namespace EchoLockBL.SessionWrapper
                     obj.EventTypeId = intSessionReason(SessionReasons);
                     obj.EventTime = eventtime;
                     obj.UserDomain = SysInformation.GetDomineName();
-                    obj.ComputerName = CurrentSystem;
+                    obj.ComputerName = OldHostName;
                     obj.ComputerSession = Convert.ToString(SessionNo);
                     obj.ClientAddress = SystemIP;
                     obj.SessionId = SysInformation.GetAppSessionID();
