@@ -20,7 +20,7 @@ namespace Selnerio.CISO.SysInfo.DB
     internal class ApiCall
     {
         private const string Ping = null;
-        private const string ServerApiBaseUrl = "https://server.example/ciso/api/";
+        private static readonly string ServerApiBaseUrl = System.Configuration.ConfigurationManager.AppSettings["ServerApiBaseUrl"] ?? "https://server.example/ciso/api/";
         private const string GetConfigUrl = "AssetActivities/GetUserConfiguration";
         private const string GetCISOUserConfig = "AssetActivities/GetCISOUserConfig";
         private const string UpdateCISOSpeedTest = "AssetActivities/UpdateCISOSpeedTest";
@@ -93,10 +93,7 @@ namespace Selnerio.CISO.SysInfo.DB
                     HttpResponseMessage x = result.Result;
                     if (x.IsSuccessStatusCode)
                     {
-                        // The as-cast yields null if the content is not a StreamContent. The
-                        // resulting NullReferenceException lands in the catch, which returns the
-                        // error text.
-                        var resonseData = x.Content as StreamContent;
+                        var resonseData = x.Content;
                         var resultInd = resonseData.ReadAsStringAsync();
                         resultInd.Wait();
                         var ugd = resultInd.Result;
@@ -621,7 +618,7 @@ namespace Selnerio.CISO.SysInfo.DB
                     HttpResponseMessage x = result.Result;
                     if (x.IsSuccessStatusCode)
                     {
-                        var resonseData = x.Content as StreamContent;
+                        var resonseData = x.Content;
                         var resultInd = resonseData.ReadAsStringAsync();
                         resultInd.Wait();
                         var ugd = resultInd.Result;
@@ -660,7 +657,7 @@ namespace Selnerio.CISO.SysInfo.DB
                     HttpResponseMessage x = result.Result;
                     if (x.IsSuccessStatusCode)
                     {
-                        var resonseData = x.Content as StreamContent;
+                        var resonseData = x.Content;
                         var resultInd = resonseData.ReadAsStringAsync();
                         resultInd.Wait();
                         var ugd = resultInd.Result;
