@@ -12,6 +12,13 @@ namespace Tests
 {
     public class CISOTests
     {
+        public CISOTests()
+        {
+            // In the test host, Mono's default URL encoder reads web settings and leaves the
+            // host's own settings unreadable for the tests that follow; the plain one does not.
+            System.Web.Util.HttpEncoder.Current = new System.Web.Util.HttpEncoder();
+        }
+
         static SysInfo Item(int id, params object[] pairs) => new SysInfo
             { ID = id, Results = Enumerable.Range(0, pairs.Length / 2).ToDictionary(i => (string)pairs[2 * i], i => pairs[2 * i + 1]) };
 
@@ -102,7 +109,7 @@ namespace Tests
             for (int i = 0; i < 3; i++)
                 table.Rows.Add("source " + i, mark + " & <" + i + ">");
             Assert.Equal("Success 3", ApiCall.UploadEventLogs(table, 42));
-            var rows = StandIn.Held("UploadEventLogs").Where(r => ((string)r["Message"]).StartsWith(mark)).ToList();
+            var rows = StandIn.Held("UploadEventLogs").Where(r => ((string)r["Message"])?.StartsWith(mark) == true).ToList();
             Assert.Equal(3, rows.Count);
             Assert.Equal(mark + " & <2>", (string)rows[2]["Message"]);
             Assert.Equal(TimeZoneInfo.Local.Id, (string)rows[0]["TimeZone"]);

@@ -36,7 +36,7 @@ namespace OtherSvcEL
                     HostName = System.Environment.MachineName,
                     UserAccount = (string.IsNullOrEmpty(str)) ? "System" : str,
                     ServiceTag = Helper.MngObject.GetBiosSNo()
-                }, FilePath, "LOG_PASSWORD_PLACEHOLDER");
+                }, FilePath, Helper.LogPusher.LogKey);
             }
             catch (System.Exception ex)
             {

@@ -1,6 +1,5 @@
 using ELBL;
 using ELBL.Helper;
-using ELMod.Scheduler.User;
 using ELTerminal;
 using System;
 using System.Collections.Generic;

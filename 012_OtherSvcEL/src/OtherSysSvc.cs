@@ -101,7 +101,7 @@ namespace OtherSvcEL
 					HostName = Environment.MachineName,
 					UserAccount = useraccount,
 					ServiceTag = UserHost.ServiceTag
-				}, ELBL.Directories.FileInfo.configErrStgFile, "YOUR_LOG_SECRET_KEY");
+				}, ELBL.Directories.FileInfo.configErrStgFile, LogPusher.LogKey);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace OtherSvcEL
 					HostName = Environment.MachineName,
 					UserAccount = useraccount,
 					ServiceTag = UserHost.ServiceTag
-				}, ELBL.Directories.FileInfo.configErrStgFile, "YOUR_LOG_SECRET_KEY");
+				}, ELBL.Directories.FileInfo.configErrStgFile, LogPusher.LogKey);
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace OtherSvcEL
 					HostName = Environment.MachineName,
 					UserAccount = useraccount,
 					ServiceTag = UserHost.ServiceTag
-				}, ELBL.Directories.FileInfo.configErrStgFile, "YOUR_LOG_SECRET_KEY");
+				}, ELBL.Directories.FileInfo.configErrStgFile, LogPusher.LogKey);
 			}
 		}
 
@@ -407,7 +407,7 @@ namespace OtherSvcEL
 					HostName = Environment.MachineName,
 					UserAccount = useraccount,
 					ServiceTag = UserHost.ServiceTag
-				}, ELBL.Directories.FileInfo.configErrStgFile, "YOUR_LOG_SECRET_KEY");
+				}, ELBL.Directories.FileInfo.configErrStgFile, LogPusher.LogKey);
 			}
 		}
 
@@ -541,7 +541,7 @@ namespace OtherSvcEL
 					HostName = Environment.MachineName,
 					UserAccount = useraccount,
 					ServiceTag = UserHost.ServiceTag
-				}, ELBL.Directories.FileInfo.configErrStgFile, "YOUR_LOG_SECRET_KEY");
+				}, ELBL.Directories.FileInfo.configErrStgFile, LogPusher.LogKey);
 			}
 		}
 

@@ -14,9 +14,11 @@ using FileInfo = ELBL.Directories.FileInfo;
 
 namespace OtherSvcEL.Helper
 {
+    using Logs = ELBL.Logs;
+
     class LogPusher
     {
-        private const string LogKey = "YOUR_LOG_ENCRYPTION_KEY";
+        internal const string LogKey = "YOUR_LOG_ENCRYPTION_KEY";
 
         /// <summary>
         /// When the endpoint is known, logs are pushed only if the connection check passes;
@@ -27,7 +29,7 @@ namespace OtherSvcEL.Helper
             bool result = true;
             try
             {
-                BaseURLDTO logAPIEndpoint = ServiceNames.GetBaseUrl(logPushRequest.ServiceName);
+                ELMod.DM.BaseURLInfo logAPIEndpoint = ConInfo.GetBaseUrl(logPushRequest.ServiceName);
                 if (logAPIEndpoint != null && !string.IsNullOrEmpty(logAPIEndpoint.BaseURL))
                 {
                     if (ELBL.DB.HttpReq.ReviewConnection(logAPIEndpoint.BaseURL, logAPIEndpoint.EndPoint))
