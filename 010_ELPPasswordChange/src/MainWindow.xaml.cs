@@ -17,7 +17,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Screen = System.Windows.Forms.Screen;
-using ELPPasswordChange.Library.WinAPI;
+using static ELPPasswordChange.Library.WinAPI;
 using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Controls.Primitives;

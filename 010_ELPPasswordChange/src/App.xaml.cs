@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ELPPasswordChange
+{
+    public partial class App : Application
+    {
+    }
+}
