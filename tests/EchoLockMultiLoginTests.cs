@@ -40,7 +40,9 @@ namespace Tests
             FileLocation.Root = StandIn.Folder();
             string token = DBConnection.GetActiveToken().AccessToken;
             KillOldLogons(Reviewed(token), token);
-            string[] computers = { "DESK-" + Guid.NewGuid().ToString("N").Substring(0, 8), "DESK-" + Guid.NewGuid().ToString("N").Substring(0, 8) };
+            // localhost resolves and answers the ping, so its session is logged off; the DESK name is unreachable.
+            string[] computers = { "localhost", "DESK-" + Guid.NewGuid().ToString("N").Substring(0, 8) };
+            int sent = StandIn.Held("LockEvents").Count;
             foreach (string computer in computers.Concat(new[] { Environment.MachineName }))
                 ServerApiCalls.EventsDBInsert(new LockEventsDTO { UserAccount = Environment.UserName, UserDomain = Environment.UserDomainName,
                     ComputerName = computer, ComputerSession = "2", ClientAddress = "192.0.2.10", EventTypeId = 1, EventTime = DateTime.UtcNow }, token);
@@ -52,11 +54,9 @@ namespace Tests
             KillOldLogons(form, token);
             Assert.False(Field<Button>(form, "btn_oldSessionKill").Enabled);
             Assert.True(Field<Button>(form, "btn_Logon").Enabled);
-            foreach (string computer in computers)
-            {
-                var events = StandIn.Held("LockEvents").Where(e => (string)e["ComputerName"] == computer).Select(e => (int)e["EventTypeId"]);
-                Assert.Equal(new[] { 1, 0, 4 }, events);
-            }
+            var events = StandIn.Held("LockEvents").Skip(sent).ToLookup(e => (string)e["ComputerName"], e => (int)e["EventTypeId"]);
+            Assert.Equal(new[] { 1, 4 }, events["localhost"]);
+            Assert.Equal(new[] { 1, 0, 4 }, events[computers[1]]);
             Assert.Equal(0, Reviewed(token).ValidateMultiLogon());
         }
 

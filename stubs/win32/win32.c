@@ -1,5 +1,7 @@
 /* Stand-in for Windows' session and window functions (user32, wtsapi32, kernel32) under Mono: one
-   active console session (id 1) for the current user; logoff and messages are printed, nothing is ended. */
+   active console session (id 1) for the current user; another computer is reached when its name
+   resolves here; logoff and messages are printed, nothing is ended. */
+#include <netdb.h>
 #include <pwd.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -10,6 +12,7 @@
 #define SESSION_ID 1
 #define WTS_ACTIVE 0
 #define WTS_DISCONNECTED 4
+#define THIS_SERVER ((void *)1)
 
 static int logged_off;
 
@@ -32,18 +35,25 @@ static const char *machine_name(void)
     return host;
 }
 
-/* This machine answers by its own name or none; any other host is not reachable. */
+/* This machine answers by its own name or none; another computer answers when its name resolves
+   here, with a handle that holds its name; any other is not reachable. */
 void *WTSOpenServer(const char *name)
 {
     if (name == NULL || *name == 0 || strcasecmp(name, machine_name()) == 0)
-        return (void *)1;
+        return THIS_SERVER;
+    struct addrinfo *addresses;
+    if (getaddrinfo(name, NULL, NULL, &addresses) == 0) {
+        freeaddrinfo(addresses);
+        return strdup(name);
+    }
     fprintf(stderr, "win32 stand-in: terminal server %s not reachable\n", name);
     return NULL;
 }
 
 void WTSCloseServer(void *server)
 {
-    (void)server;
+    if (server != NULL && server != THIS_SERVER)
+        free(server);
 }
 
 void WTSFreeMemory(void *memory)
@@ -54,7 +64,7 @@ void WTSFreeMemory(void *memory)
 int WTSEnumerateSessions(void *server, int reserved, int version, session_info **sessions, int *count)
 {
     (void)reserved; (void)version;
-    if (server == NULL)
+    if (server != THIS_SERVER)
         return 0;
     *sessions = malloc(sizeof(session_info));
     (*sessions)->session_id = SESSION_ID;
@@ -67,7 +77,7 @@ int WTSEnumerateSessions(void *server, int reserved, int version, session_info *
 /* Info classes: 4 session id, 5 user name, 6 station name, 7 domain, 8 connect state, 10 client name. */
 int WTSQuerySessionInformation(void *server, int session, int info_class, void **buffer, unsigned int *bytes)
 {
-    if (server == NULL || session != SESSION_ID)
+    if (server != THIS_SERVER || session != SESSION_ID)
         return 0;
     if (info_class == 4 || info_class == 8) {
         int *value = malloc(sizeof(int));
@@ -91,6 +101,10 @@ int WTSQuerySessionInformation(void *server, int session, int info_class, void *
 int WTSLogoffSession(void *server, int session, int wait)
 {
     (void)wait;
+    if (server != NULL && server != THIS_SERVER) {
+        fprintf(stderr, "win32 stand-in: session %d on %s logged off\n", session, (char *)server);
+        return 1;
+    }
     if (server == NULL || session != SESSION_ID)
         return 0;
     logged_off = 1;
@@ -102,7 +116,7 @@ int WTSSendMessage(void *server, int session, const char *title, int title_lengt
                    int message_length, int style, int timeout, int *response, int wait)
 {
     (void)title_length; (void)message_length; (void)style; (void)timeout; (void)wait;
-    if (server == NULL || session != SESSION_ID)
+    if (server != THIS_SERVER || session != SESSION_ID)
         return 0;
     fprintf(stderr, "win32 stand-in: message to session %d: %s: %s\n", session, title, message);
     *response = 1; /* IDOK */
