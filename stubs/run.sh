@@ -12,7 +12,8 @@ bash "$root/stubs/server/start.sh" > /dev/null
 exe=$(basename "$project" .csproj).exe
 cd "$out"
 case "$part" in
-  001) exec mono "$exe" "$@" ;;
+  # Mono keeps the event log as files in this folder; 001 reads its System log from there.
+  001) export MONO_EVENTLOG_TYPE=${MONO_EVENTLOG_TYPE:-local:$out/EventLog}; exec mono "$exe" "$@" ;;
   # A window opens on the display in DISPLAY, else on a new Xvfb display.
   005|006) if [ -n "${DISPLAY:-}" ]; then exec mono "$exe" "$@"; else exec xvfb-run -a mono "$exe" "$@"; fi ;;
   012) exec mono-service -l:"$out/$exe.lock" "$exe" "$@" ;;
