@@ -14,6 +14,7 @@ namespace OtherSvcEL.Helper
     class ServiceCaller
     {
         private const string ServiceName = "ELPConfigurationAppService";
+        private static readonly object ConfigLock = new object();
 
         /// <summary>
         /// Fetches the user's configuration and saves its run configurations, service timers and
@@ -23,13 +24,16 @@ namespace OtherSvcEL.Helper
         {
             try
             {
-                ReconfigResponseModel config = HttpReq.PostAsyncToken<UserHostModel, ReconfigResponseModel>(ConInfo.GetBaseUrl(ServiceName).BaseURL,
-                    "api/Configuration/GetReconfiguration", userHost, Encoding.UTF8, "application/json", Token.ReviewToken(ServiceName));
-                if (config == null)
-                    return;
-                File.WriteAllText(FileInfo.elpExeConfig, JsonConvert.SerializeObject(config.RunConfigurations));
-                File.WriteAllText(FileInfo.elpServiceTimerConfig, JsonConvert.SerializeObject(config.ServiceTimers));
-                File.WriteAllText(FileInfo.elpAppsessionConfig, JsonConvert.SerializeObject(config.AppSessionRuns));
+                lock (ConfigLock)
+                {
+                    ReconfigResponseModel config = HttpReq.PostAsyncToken<UserHostModel, ReconfigResponseModel>(ConInfo.GetBaseUrl(ServiceName).BaseURL,
+                        "api/Configuration/GetReconfiguration", userHost, Encoding.UTF8, "application/json", Token.ReviewToken(ServiceName));
+                    if (config == null)
+                        return;
+                    File.WriteAllText(FileInfo.elpExeConfig, JsonConvert.SerializeObject(config.RunConfigurations));
+                    File.WriteAllText(FileInfo.elpServiceTimerConfig, JsonConvert.SerializeObject(config.ServiceTimers));
+                    File.WriteAllText(FileInfo.elpAppsessionConfig, JsonConvert.SerializeObject(config.AppSessionRuns));
+                }
             }
             catch (Exception ex)
             {
