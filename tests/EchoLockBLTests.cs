@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
 using EchoLockBL;
 using EchoLockBL.App_Resources;
 using EchoLockBL.Database;
@@ -98,6 +101,19 @@ namespace Tests
             foreach (string staging in new[] { FileLocation.AppWatchLogPathDB, FileLocation.ConsolidatedAppWatchLogPathDB, FileLocation.ErrorLogPathDB,
                 @"C:\EchoLock\Users\" + user + @"\EventLog_Lnd.dat" })
                 Assert.Empty(File.ReadAllLines(staging));
+
+            // While another upload holds the files, each upload leaves them and that upload's mark alone.
+            File.WriteAllLines(FileLocation.ErrorLogPathDB, new[] { JsonConvert.SerializeObject(new LockErrorLogsDTO { UserAccount = "alice" }) });
+            Flags.eventLogDBID = Flags.appDBID = Flags.errorLogDBID = 1;
+            try
+            {
+                DBConnection.EventLogtoDB(true, token);
+                DBConnection.AppWatchLogtoDB(token);
+                DBConnection.ErrLogtoDB(token);
+                Assert.Equal(new[] { 1, 1, 1 }, new[] { Flags.eventLogDBID, Flags.appDBID, Flags.errorLogDBID });
+                Assert.Single(File.ReadAllLines(FileLocation.ErrorLogPathDB));
+            }
+            finally { Flags.eventLogDBID = Flags.appDBID = Flags.errorLogDBID = 0; }
         }
 
         [Fact]
@@ -109,6 +125,8 @@ namespace Tests
             Assert.Contains("Lunch", xml);
             Assert.DoesNotContain("Retired reason", xml);
             Assert.True(File.Exists(FileLocation.BRPath_Encript));
+            // The placeholder key is no valid key: the failed encryption is logged.
+            Assert.Contains("Create Reason File", File.ReadAllText(FileLocation.ErrorLogPath));
 
             string twin = FileLocation.Root + "twin.dat", back = FileLocation.Root + "back.xml";
             FileCrypt.EncryptFile(FileLocation.BRPath_Decript, twin, "8charkey");
@@ -152,6 +170,23 @@ namespace Tests
             Flags.errDBConnection = "earlier failure";
             Assert.True(DBConnection.ReviewDBConnection());
             Assert.Equal("", Flags.errDBConnection);
+
+            // The lookup asks for XML: a server that answers with it is reachable too.
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:5081/echolock/api/");
+            listener.Start();
+            Task.Run(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                context.Response.ContentType = "application/xml";
+                new DataContractSerializer(typeof(List<LookupBreakReasonDTO>)).WriteObject(context.Response.OutputStream,
+                    new List<LookupBreakReasonDTO> { new LookupBreakReasonDTO { Id = 1, BreakReason = "Lunch", IsActive = true } });
+                context.Response.Close();
+            });
+            string url = AppResources.WebApiUrl;
+            AppResources.WebApiUrl = "http://127.0.0.1:5081/echolock/api/";
+            try { Assert.True(DBConnection.ReviewDBConnection()); }
+            finally { AppResources.WebApiUrl = url; listener.Close(); }
         }
 
         [Fact]

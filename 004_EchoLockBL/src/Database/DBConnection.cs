@@ -31,7 +31,7 @@ namespace EchoLockBL.Database
         {
             try
             {
-                List<CompanyDTO> listobj = new List<CompanyDTO>();
+                List<LookupBreakReasonDTO> listobj = new List<LookupBreakReasonDTO>();
 
                 var handler = new HttpClientHandler()
                 {
@@ -53,7 +53,7 @@ namespace EchoLockBL.Database
                     {
                         // The list is only read to complete the round trip. The outcome does not
                         // depend on its content.
-                        var readTask = result.Content.ReadAsAsync<List<CompanyDTO>>();
+                        var readTask = result.Content.ReadAsAsync<List<LookupBreakReasonDTO>>();
                         readTask.Wait();
 
                         listobj = readTask.Result;
@@ -163,10 +163,11 @@ namespace EchoLockBL.Database
 
         /// <summary>
         /// With ReviewUnlock set, the upload runs only if the landing file was moved. Without it,
-        /// res stays false, so the condition always holds and only the already staged file is sent.
+        /// res stays false, so only the already staged file is sent, unless another upload holds it.
         /// </summary>
         public static void EventLogtoDB(bool ReviewUnlock, string tokenKey)
         {
+            bool held = false;
             try
             {
                 bool res = false;
@@ -174,11 +175,12 @@ namespace EchoLockBL.Database
                 {
                     res = EventLogMovement();
                 }
-                if ((res && ReviewUnlock) || (!ReviewUnlock && !res))
+                if (((res && ReviewUnlock) || (!ReviewUnlock && !res)) && Flags.eventLogDBID == 0)
                 {
                     // Marks the staging file as in use so the movement methods leave it alone
                     // until the finally block clears the flag.
                     Flags.eventLogDBID = 1;
+                    held = true;
 
                     List<int> sentLines = new List<int>();
                     // The file is read twice. The indices collected from inputString are removed
@@ -281,9 +283,10 @@ namespace EchoLockBL.Database
             }
             finally
             {
-                // Always releases the staging file, even after an exception, so the movement step
-                // is never blocked for good.
-                Flags.eventLogDBID = 0;
+                // Releases the staging file when this call took it, even after an exception, so the
+                // movement step is never blocked for good. A skipped call leaves another upload's mark.
+                if (held)
+                    Flags.eventLogDBID = 0;
             }
         }
         /// <summary>
@@ -478,12 +481,14 @@ namespace EchoLockBL.Database
         /// </summary>
         public static void AppWatchLogtoDB(string tokenKey)
         {
+            bool held = false;
             try
             {
                 bool res = AppWatchLogMovement();
                 if (res)
                 {
                     Flags.appDBID = 1;
+                    held = true;
                     List<int> sentLines = new List<int>();
                     string[] inputString = File.ReadAllLines(FileLocation.AppWatchLogPathDB);
                     Type type = typeof(AppWatcherDTO);
@@ -566,7 +571,9 @@ namespace EchoLockBL.Database
             }
             finally
             {
-                Flags.appDBID = 0;
+                // A skipped call leaves the mark of the upload that holds the files.
+                if (held)
+                    Flags.appDBID = 0;
             }
         }
 
@@ -576,12 +583,14 @@ namespace EchoLockBL.Database
         /// </summary>
         public static void ConsolidatedAppWatchLogtoDB(string tokenKey)
         {
+            bool held = false;
             try
             {
                 bool res = ConAppWatchLogMovement();
                 if (res)
                 {
                     Flags.appDBID = 1;
+                    held = true;
                     List<int> sentLines = new List<int>();
                     string[] inputString = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathDB);
                     // Lines are deserialized as a list, so the validator is called with "ConApp"
@@ -661,7 +670,9 @@ namespace EchoLockBL.Database
             }
             finally
             {
-                Flags.appDBID = 0;
+                // A skipped call leaves the mark of the upload that holds the files.
+                if (held)
+                    Flags.appDBID = 0;
             }
         }
         /// <summary>
@@ -716,13 +727,17 @@ namespace EchoLockBL.Database
 
         public static void ErrLogtoDB(string tokenKey)
         {
+            bool held = false;
             try
             {
-                // The result is ignored, so staged error lines are uploaded even when the movement
-                // was skipped. The flag is still set below.
+                // The result is ignored, so staged error lines are uploaded even when a writer
+                // kept the movement from running; while another upload holds them, this one stops.
                 ErrLogEventMovement();
+                if (Flags.errorLogDBID != 0)
+                    return;
 
                 Flags.errorLogDBID = 1;
+                held = true;
                 List<int> sentLines = new List<int>();
                 string[] inputString = File.ReadAllLines(FileLocation.ErrorLogPathDB);
                 List<string> lines = new List<string>(File.ReadAllLines(FileLocation.ErrorLogPathDB));
@@ -797,7 +812,8 @@ namespace EchoLockBL.Database
             }
             finally
             {
-                Flags.errorLogDBID = 0;
+                if (held)
+                    Flags.errorLogDBID = 0;
             }
         }
 

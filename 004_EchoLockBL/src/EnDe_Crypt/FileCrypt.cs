@@ -39,8 +39,10 @@ namespace EchoLockBL.EnDe_Crypt
                 fsInputStream.Close();
                 csEncryptionStream.Close();
             }
-            catch
+            catch (Exception)
             {
+                // The caller must learn that no encrypted copy was written.
+                throw;
             }
             finally
             {

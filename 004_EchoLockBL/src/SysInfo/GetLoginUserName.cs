@@ -50,10 +50,10 @@ namespace EchoLockBL.SysInfo
         {
             IntPtr server = IntPtr.Zero;
             server = OpenServer(ServerName);
+            IntPtr SessionInfoPtr = IntPtr.Zero;
 
             try
             {
-                IntPtr SessionInfoPtr = IntPtr.Zero;
                 IntPtr userPtr = IntPtr.Zero;
                 IntPtr domainPtr = IntPtr.Zero;
 
@@ -74,18 +74,20 @@ namespace EchoLockBL.SysInfo
                         current += dataSize;
                         OSdll.WTSQuerySessionInformation(server, si.SessionID, EchoLockEnum.WTS_INFO_CLASS.WTSUserName, out userPtr, out bytes);
                         OSdll.WTSQuerySessionInformation(server, si.SessionID, EchoLockEnum.WTS_INFO_CLASS.WTSDomainName, out domainPtr, out bytes);
-                        // Because this is a yield return, the frees below and the closing of the
-                        // server handle only happen once the caller asks for the next item or
-                        // disposes the enumerator.
-                        yield return new UserInfo() { Domain = Marshal.PtrToStringAnsi(domainPtr), NtUser = Marshal.PtrToStringAnsi(userPtr), SessionID = si.SessionID, State = si.State.ToString() };
+                        // The names are copied and their buffers freed before the yield return,
+                        // because a caller that stops early never resumes past it; the session
+                        // list and the server handle are released in the finally block.
+                        UserInfo user = new UserInfo() { Domain = Marshal.PtrToStringAnsi(domainPtr), NtUser = Marshal.PtrToStringAnsi(userPtr), SessionID = si.SessionID, State = si.State.ToString() };
                         OSdll.WTSFreeMemory(userPtr);
                         OSdll.WTSFreeMemory(domainPtr);
+                        yield return user;
                     }
-                    OSdll.WTSFreeMemory(SessionInfoPtr);
                 }
             }
             finally
             {
+                if (SessionInfoPtr != IntPtr.Zero)
+                    OSdll.WTSFreeMemory(SessionInfoPtr);
                 CloseServer(server);
             }
 
@@ -212,9 +214,10 @@ namespace EchoLockBL.SysInfo
         {
             string query = "Select * From Win32_Process Where ProcessID = " + processId;
             using (ManagementObjectSearcher objMOS = new ManagementObjectSearcher(query))
+            using (ManagementObjectCollection objMOC = objMOS.Get())
             {
-                ManagementObjectCollection objMOC = objMOS.Get();
                 foreach (ManagementObject mo in objMOC)
+                using (mo)
                 {
                     String[] argList = new string[] { string.Empty, string.Empty };
                     // GetOwner fills argList with the user and then the domain. A return value of
