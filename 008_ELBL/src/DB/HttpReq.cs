@@ -204,19 +204,19 @@ namespace ELBL.DB
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                 | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
             ResponseModel responseModel = default(ResponseModel);
-            // Names and values are joined without URL encoding, so '&', '=' or spaces inside them
-            // change the query; no parameters leaves a trailing "?", e.g. "items?".
+            // Values are URL-encoded, so '&', '=' or spaces inside them stay part of the value; no
+            // parameters leaves a trailing "?", e.g. "items?".
             string url = apiUrl + "?";
             for (int i = 0; i < parameters.Length; i++)
             {
                 // The last pair gets no '&' after it, e.g. two pairs give "items?id=1&name=2".
                 if (parameters.Length == i + 1)
                 {
-                    url = url + parameters[i].ParameterName + "=" + parameters[i].ParameterValue;
+                    url = url + parameters[i].ParameterName + "=" + System.Net.WebUtility.UrlEncode(parameters[i].ParameterValue);
                 }
                 else
                 {
-                    url = url + parameters[i].ParameterName + "=" + parameters[i].ParameterValue + "&";
+                    url = url + parameters[i].ParameterName + "=" + System.Net.WebUtility.UrlEncode(parameters[i].ParameterValue) + "&";
                 }
             }
             using (HttpClient client = new HttpClient())
