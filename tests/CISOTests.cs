@@ -96,7 +96,7 @@ namespace Tests
             var noDownload = ApiCall.ManualInternetSpeedTest(new UserConfigurationModel { PingTestUrl = "127.0.0.1", DownloadTestUrl = "",
                 UploadTestUrl = "http://127.0.0.1:5080/ciso/api/AssetActivities/UploadTest" });
             Assert.Equal(0, noDownload.DownloadSpeed);
-            Assert.Equal(0, noDownload.UploadSpeed);
+            Assert.True(noDownload.UploadSpeed > 0);
         }
 
         [Fact]

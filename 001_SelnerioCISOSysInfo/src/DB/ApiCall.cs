@@ -281,9 +281,8 @@ namespace Selnerio.CISO.SysInfo.DB
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    // The user name is appended without URL encoding, so names containing
-                    // characters like & or # would change the query.
-                    var result = client.GetAsync(GetConfigUrl + "?NTUserName=" + NTLoginName);
+                    // The user name is URL-encoded, so characters like & or # stay in the name.
+                    var result = client.GetAsync(GetConfigUrl + "?NTUserName=" + Uri.EscapeDataString(NTLoginName));
                     result.Wait();
                     HttpResponseMessage x = result.Result;
                     if (x.IsSuccessStatusCode)
@@ -375,29 +374,29 @@ namespace Selnerio.CISO.SysInfo.DB
                     // Download 
                     if (!String.IsNullOrWhiteSpace(userconfig.DownloadTestUrl))
                     {
-                        // Runs five sequential downloads. A failed download adds 0 rather than
-                        // being skipped, which pulls the average down.
+                        // Runs five sequential downloads. A failed download returns 0 and is
+                        // skipped, so it does not pull the average down.
                         for (int i = 0; i < 5; i++)
                         {
-                            dlList.Add(DownloadTest(tsAvg, userconfig.DownloadTestUrl));
+                            double dlSample = DownloadTest(tsAvg, userconfig.DownloadTestUrl);
+                            if (dlSample > 0) dlList.Add(dlSample);
 
                         }
                     }
                     if (!String.IsNullOrWhiteSpace(userconfig.UploadTestUrl))
                     { //Upload
-                        // Runs five sequential uploads. As with downloads, a failure adds 0 to the
-                        // list.
+                        // Runs five sequential uploads. As with downloads, a failure is skipped.
                         for (int i = 0; i < 5; i++)
                         {
-                            utList.Add(UploadTest(tsAvg, userconfig.UploadTestUrl));
+                            double utSample = UploadTest(tsAvg, userconfig.UploadTestUrl);
+                            if (utSample > 0) utList.Add(utSample);
                         }
                     }
 
-                    // Average() throws on an empty list, so an empty download or upload URL gives
-                    // an empty list here. The outer catch then swallows the throw, and both speeds
-                    // stay at zero even if one test ran.
-                    dlvalue = dlList.Average();
-                    utvalue = utList.Average();
+                    // An empty download or upload URL, or only failed runs, leave an empty list,
+                    // whose speed is 0; the other test's speed is kept.
+                    dlvalue = dlList.Any() ? dlList.Average() : 0;
+                    utvalue = utList.Any() ? utList.Average() : 0;
                     result.DownloadSpeed = dlvalue;
                     result.UploadSpeed = utvalue;
                     result.ProviderName = userconfig.PingTestUrl;
@@ -427,7 +426,9 @@ namespace Selnerio.CISO.SysInfo.DB
                     if (result.IsCompleted)
                     {
                         // RoundtripTime is 0 when the reply status is not Success, so a timed-out
-                        // ping still adds a 0 ms sample and lowers the average latency.
+                        // or unreachable ping throws, and the caller skips the sample.
+                        if (result.Result.Status != System.Net.NetworkInformation.IPStatus.Success)
+                            throw new System.Net.NetworkInformation.PingException(result.Result.Status.ToString());
                         ts = TimeSpan.FromMilliseconds(result.Result.RoundtripTime);
                     }
                 }
@@ -652,7 +653,7 @@ namespace Selnerio.CISO.SysInfo.DB
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    var result = client.GetAsync(GetCISOUserConfigInfo + "?NTUserName=" + Environment.UserName);
+                    var result = client.GetAsync(GetCISOUserConfigInfo + "?NTUserName=" + Uri.EscapeDataString(Environment.UserName));
                     result.Wait();
                     HttpResponseMessage x = result.Result;
                     if (x.IsSuccessStatusCode)
