@@ -47,6 +47,23 @@ namespace Tests
             var autoLock = copy(); autoLock.AutoLockTime = 10;
             Assert.False(echolockAppWatch.DB.CompareObject.Compare(a, workDays));
             Assert.True(echolockAppWatch.DB.CompareObject.Compare(a, autoLock));
+            var noWorkDays = copy(); noWorkDays.WorkDays = null;
+            Assert.False(echolockAppWatch.DB.CompareObject.Compare(noWorkDays, a));
+
+            // A watched list: its items are compared, and neither list is changed by it.
+            Func<int, Watched> watched = timing => new Watched { AppWatcher = new List<Watched> { new Watched { DBPushTiming = timing } } };
+            Watched first = watched(5), second = watched(5);
+            Assert.True(echolockAppWatch.DB.CompareObject.Compare(first, second));
+            Assert.True(echolockAppWatch.DB.CompareObject.Compare(first, second));
+            Assert.Single(second.AppWatcher);
+            Assert.False(echolockAppWatch.DB.CompareObject.Compare(first, watched(6)));
+            Assert.False(echolockAppWatch.DB.CompareObject.Compare(first, new Watched()));
+        }
+
+        public class Watched
+        {
+            public List<Watched> AppWatcher { get; set; }
+            public int DBPushTiming { get; set; }
         }
 
         [Fact]

@@ -40,6 +40,12 @@ namespace echolockAppWatch.DB
                             {
                                 dynamic value1 = property.GetValue(obj1, null);
                                 dynamic value2 = technicalAssignment.GetValue(obj2, null);
+                                // A list on one side only differs from the missing one.
+                                if ((value1 == null) != (value2 == null))
+                                    return false;
+                                // Matched items are removed from a copy, so obj2's own list is
+                                // left as it was.
+                                value2 = Enumerable.ToList(value2);
 
                                 int value1Count = value1.Count;
                                 int value2Count = value2.Count;
@@ -61,10 +67,9 @@ namespace echolockAppWatch.DB
                                             // with none of those properties always count as equal.
                                             if (Compare(value1[value1CountCopy], value2[value2Copy]))
                                             {
-                                                // Each matched item is removed from obj2's list so
-                                                // it cannot match a second item from obj1, which
-                                                // makes duplicates count correctly. This changes the
-                                                // list held by obj2.
+                                                // Each matched item is removed from the copy of
+                                                // obj2's list so it cannot match a second item from
+                                                // obj1, which makes duplicates count correctly.
                                                 value2.Remove(value2[value2Copy]);
                                                 value2Copy = -1;
                                                 IsSameList = true;
@@ -91,7 +96,7 @@ namespace echolockAppWatch.DB
                             {
                             }
                         }
-                        else if (!property.GetValue(obj1, null).Equals(technicalAssignment.GetValue(obj2, null)))
+                        else if (!Equals(property.GetValue(obj1, null), technicalAssignment.GetValue(obj2, null)))
                         {
                             if (exception.Contains(property.Name))
                             {
