@@ -202,14 +202,15 @@ namespace EcholockUnInstallerSetup
             }
         }
         /// <summary>
-        /// Every path ends in an exception whose message carries the outcome, including success.
-        /// RemoveProduct's catch logs that message and rethrows it.
+        /// Every path ends in an exception whose message carries the outcome, including success,
+        /// which is marked "Err: Success". RemoveProduct's catch logs every other message as an
+        /// error and rethrows it.
         /// </summary>
         internal static void InstallNewApp(string _FileLocation, ManagementScope Scope)
         {
             string _installresult = string.Empty;
 
-            if (_FileLocation.Length > 4)
+            if (File.Exists(_FileLocation))
             {
                 _installresult = AddNewProduct.AppInstall(_FileLocation, Scope);
                 Logs.WriteLogs("Install Result: " + _installresult);
@@ -223,7 +224,7 @@ namespace EcholockUnInstallerSetup
 
                     Thread.Sleep(700);
                     DataShipment.DBMovement();
-                    throw new Exception(_installresult);
+                    throw new Exception("Err: " + _installresult);
                 }
                 else
                 {
