@@ -647,7 +647,9 @@ namespace ELPPasswordChange
         {
             try
             { 
-                AllowsTransparency = true;
+                // Transparency can only be set before the window is first shown; the XAML sets it.
+                if (!AllowsTransparency)
+                    AllowsTransparency = true;
                 ((MainWindow)System.Windows.Application.Current.MainWindow).Background = System.Windows.Media.Brushes.Transparent;
                 WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
 
@@ -685,17 +687,17 @@ namespace ELPPasswordChange
         }
         /// <summary>
         /// When hidden, the tool-window extended style is added, which keeps the window out of
-        /// Alt+Tab.
+        /// Alt+Tab; when shown, it is removed. The native window is made if it does not exist yet.
         /// </summary>
         private void ShowForm(bool status)
         {
             try
             {
-                IntPtr hwnd = new System.Windows.Interop.WindowInteropHelper(this).Handle;
+                IntPtr hwnd = new System.Windows.Interop.WindowInteropHelper(this).EnsureHandle();
                 if (status == true)
                 {
                     this.Visibility = Visibility.Visible;
-                    SafeNativeMethods.SetWindowLong(hwnd, GWL_EXSTYLE, SafeNativeMethods.GetWindowLong(hwnd, GWL_EXSTYLE) | SW_SHOW);
+                    SafeNativeMethods.SetWindowLong(hwnd, GWL_EXSTYLE, SafeNativeMethods.GetWindowLong(hwnd, GWL_EXSTYLE) & ~WS_EX_TOOLWINDOW);
                 }
                 else if (status == false)
                 {

@@ -77,17 +77,18 @@ namespace ELPPasswordChange.Library
             string[] sidArray = null;
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ProcessID = " + processId);
-                foreach (ManagementObject mo in searcher.Get())
-                {
-                    sidArray = new string[] { string.Empty, string.Empty };
-                    // GetOwner fills the array with user and domain. A return value of 0 means
-                    // success.
-                    if (Convert.ToInt32(mo.InvokeMethod("GetOwner", sidArray)) == 0)
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ProcessID = " + processId))
+                using (ManagementObjectCollection results = searcher.Get())
+                    foreach (ManagementObject mo in results)
                     {
-                        return sidArray[0];
+                        sidArray = new string[] { string.Empty, string.Empty };
+                        // GetOwner fills the array with user and domain. A return value of 0 means
+                        // success.
+                        if (Convert.ToInt32(mo.InvokeMethod("GetOwner", sidArray)) == 0)
+                        {
+                            return sidArray[0];
+                        }
                     }
-                }
                 return "SYSTEM";
             }
             catch
