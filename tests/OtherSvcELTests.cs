@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.ServiceProcess;
 using System.Threading;
 using ELBL.Logging;
 using ELCrypt;
@@ -53,6 +54,11 @@ namespace Tests
             Assert.Contains("ScheduledApp", Scheduler.Timers.Keys);
             Until(() => File.ReadAllLines("elp-apps.log").Length > 0);
             Assert.Equal("session", File.ReadAllLines("elp-apps.log").Single());
+            // After a logoff, the next logon runs the logon apps again.
+            foreach (var reason in new[] { SessionChangeReason.SessionLogoff, SessionChangeReason.SessionLogon })
+                Call(service, "OnSessionChange", Activator.CreateInstance(typeof(SessionChangeDescription), Hidden, null, new object[] { reason, 1 }, null));
+            Until(() => File.ReadAllLines("elp-apps.log").Length > 1);
+            Assert.Equal(2, File.ReadAllLines("elp-apps.log").Length);
             // The watchdog: Mono has no Service Control Manager, so no service is found.
             Assert.True(Svc._timer.Enabled);
             Assert.False(OtherSvcEL.Review.WService.isServiceInstalled("Echolock"));
@@ -123,6 +129,15 @@ namespace Tests
             Assert.Empty(File.ReadAllLines(FileInfo.configErrStgFile));
             string left = Crypto.Decrypt(File.ReadAllLines(FileInfo.configErrLndFile).Single(), LogPusher.LogKey);
             Assert.Equal("nobody-known", JsonConvert.DeserializeObject<ErrorLogModel>(left).UserAccount);
+
+            // A line that does not decrypt stays, and the lines around it are still sent.
+            record.UserAccount = "root";
+            record.ErrorMessage = mark + "-next";
+            Logger.WriteLog(record, FileInfo.configErrStgFile, LogPusher.LogKey);
+            File.AppendAllLines(FileInfo.configErrStgFile, new[] { "not a log line" });
+            ServiceScheduler.InitializeService(new ServiceTimerModel { EventName = "LogPush" }, new UserHostModel { UserAccount = "root" });
+            Assert.Single(StandIn.Held("PushErrorLog"), e => (string)e["ErrorMessage"] == mark + "-next");
+            Assert.Equal(new[] { left, "not a log line" }, File.ReadAllLines(FileInfo.configErrLndFile).Select(line => line == "not a log line" ? line : Crypto.Decrypt(line, LogPusher.LogKey)));
         }
 
         [Fact]

@@ -176,6 +176,8 @@ namespace OtherSvcEL
 				// calls GetDisconnectUser with "Del". Every connect, logon, lock and unlock event
 				// sets it back to 0.
 				logOffReview = session.SessionId;
+				// The next logon runs the logon apps again.
+				isLogonTrigger = false;
 				useraccount = userInfo.GetDisconnectUser(logOffReview, "");
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
@@ -220,8 +222,10 @@ namespace OtherSvcEL
 		/// <summary>
 		/// Loads configuration and starts the schedulers once per process. isInitialized becomes
 		/// true only when both serviceTimers and runConfigurations are non-empty. Otherwise a later
-		/// logon or unlock retries the whole block, including ServiceScheduler.Initialize.
+		/// logon or unlock retries the whole block, including ServiceScheduler.Initialize. Callers
+		/// take turns, so starts that meet do not initialize twice.
 		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		internal static void AppScheduler()
 		{
 			MapUser();
@@ -489,8 +493,8 @@ namespace OtherSvcEL
 		}
 
 		/// <summary>
-		/// Runs the logon apps at most once per process. isLogonTrigger is set before the work, and
-		/// nothing here sets it back to false.
+		/// Runs the logon apps once per logon. isLogonTrigger is set before the work, and a logoff
+		/// sets it back to false.
 		/// </summary>
 		private static void LogonTrigger()
 		{

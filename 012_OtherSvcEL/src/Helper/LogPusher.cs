@@ -83,10 +83,18 @@ namespace OtherSvcEL.Helper
                     for (int i = 0; i < csvLines.Count; i++)
                     {
                         // An empty line leaves result unchanged, so it is removed if the previous
-                        // line succeeded.
+                        // line succeeded. A line that does not decrypt stays, and the lines after it
+                        // are still sent.
                         if (!string.IsNullOrEmpty(csvLines[i]))
                         {
-                            result = ELBL.Logging.Logger.SendLog(Crypto.Decrypt(csvLines[i], logPushRequest.Password), logPushRequest.ServiceName, logPushRequest.ApiPath);
+                            try
+                            {
+                                result = ELBL.Logging.Logger.SendLog(Crypto.Decrypt(csvLines[i], logPushRequest.Password), logPushRequest.ServiceName, logPushRequest.ApiPath);
+                            }
+                            catch (Exception)
+                            {
+                                result = false;
+                            }
                         }
                         if (result)
                         {
@@ -180,11 +188,9 @@ namespace OtherSvcEL.Helper
                 {
                     for (int i = 0; i < currentErrors.Count; i++)
                     {
-                        // Lines are decrypted in place; if decryption or parsing fails partway,
-                        // the mix of decrypted and still-encrypted lines is returned, because
-                        // responseModels refers to the same list.
-                        currentErrors[i] = Crypto.Decrypt(currentErrors[i], LogKey);
-                        errorLogModels.Add(JsonConvert.DeserializeObject<ErrorLogModel>(currentErrors[i]));
+                        // The lines themselves stay encrypted, so if decryption or parsing fails
+                        // partway, they are returned as they were read, ungrouped.
+                        errorLogModels.Add(JsonConvert.DeserializeObject<ErrorLogModel>(Crypto.Decrypt(currentErrors[i], LogKey)));
                     }
                     responseModels = errorLogModels.GroupBy(x => new { x.ErrorMessage, x.EventDetails, x.UserAccount })
                         .Select(x => new ErrorLogModel

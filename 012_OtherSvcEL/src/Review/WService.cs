@@ -35,8 +35,8 @@ namespace OtherSvcEL.Review
         }
 
         /// <summary>
-        /// Blocks until the service reports Running, with no timeout; any failure to start returns
-        /// false.
+        /// Waits up to 30 seconds for the service to report Running; any failure to start, or no
+        /// start within that time, returns false.
         /// </summary>
         private static bool ServiceStart(string ServiceName)
         {
@@ -47,7 +47,7 @@ namespace OtherSvcEL.Review
                     if (serviceController.Status != ServiceControllerStatus.Running)
                     {
                         serviceController.Start();
-                        serviceController.WaitForStatus(ServiceControllerStatus.Running);
+                        serviceController.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
                     }
                 }
                 return true;
