@@ -47,7 +47,10 @@ namespace Tests
                 ServerApiCalls.EventsDBInsert(new LockEventsDTO { UserAccount = Environment.UserName, UserDomain = Environment.UserDomainName,
                     ComputerName = computer, ComputerSession = "2", ClientAddress = "192.0.2.10", EventTypeId = 1, EventTime = DateTime.UtcNow }, token);
 
-            Form form = Reviewed(token);
+            // The form's own load fetches a token and reviews the user's other sessions.
+            var form = new Form();
+            Call(form, "EchoLockMultiLogin_Load", null, EventArgs.Empty);
+            Assert.True(Field<Button>(form, "btn_oldSessionKill").Enabled);
             Assert.Equal(2, form.ValidateMultiLogon());
             Assert.Equal(computers, Field<ListBox>(form, "lst_SystemDetails").Items.Cast<string>());
 

@@ -518,6 +518,8 @@ namespace EchoLockMultiLogin
             catch (Exception err)
             {
                 errmsg = err.Message.ToString();
+                // The caller logs this message.
+                DBConnection.mlErrLog = errmsg;
                 return false;
             }
         }
