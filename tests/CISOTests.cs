@@ -88,7 +88,7 @@ namespace Tests
             Assert.True(speed.Latency >= 0);
             Assert.True(speed.DownloadSpeed > 0);
             Assert.True(speed.UploadSpeed > 0);
-            Assert.Equal("Success", ApiCall.UpdateInternerSpeedDate(speed));
+            Assert.Equal("Success", ApiCall.UpdateInternetSpeedData(speed));
             Assert.Equal("Success", ApiCall.CisoSpeedTestResultUpdate(Newtonsoft.Json.JsonConvert.DeserializeObject<CISOBL.DTO.SpeedTestResult>(Newtonsoft.Json.JsonConvert.SerializeObject(speed))));
             Assert.Contains(StandIn.Held("UpdateInternetSpeedInfo"), s => (double)s["DownloadSpeed"] == speed.DownloadSpeed);
             Assert.Contains(StandIn.Held("CISOSpeedTestResultUpdate"), s => (double)s["UploadSpeed"] == speed.UploadSpeed);

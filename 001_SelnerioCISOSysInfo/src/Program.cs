@@ -38,7 +38,7 @@ namespace Selnerio.CISO.SysInfo
             Step("CisoApp_SpeedTest", () =>
             {
                 SysInfoDTO.InternetSpeedInfoDTO speed = ApiCall.ManualInternetSpeedTest(config);
-                ApiCall.UpdateInternerSpeedDate(speed);
+                ApiCall.UpdateInternetSpeedData(speed);
                 ApiCall.CisoSpeedTestResultUpdate(JsonConvert.DeserializeObject<SpeedTestResult>(JsonConvert.SerializeObject(speed)));
             });
             Step("CisoApp_EventLogs", () => Console.WriteLine(ApiCall.UploadEventLogs(PCInfo.GetEventLogs(100), DateTime.UtcNow.Ticks)));

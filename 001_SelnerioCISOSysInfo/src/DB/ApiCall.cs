@@ -38,7 +38,7 @@ namespace Selnerio.CISO.SysInfo.DB
         internal const string UploadBinaryURL = "AssetActivities/UploadBinaryTest";
         internal const string DownloadImageURL = null;
 
-        public static void ErrorLog(SysInfoDTO.ErrorLogs _log)
+        public static void ErrorLog(SysInfoDTO.ErrorLogs log)
         {
             // Failures are swallowed completely, so error reporting can never raise an exception
             // back into the caller.
@@ -56,15 +56,15 @@ namespace Selnerio.CISO.SysInfo.DB
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
-                    _log.UserName = Environment.UserName;
-                    _log.HostName = Environment.MachineName;
+                    log.UserName = Environment.UserName;
+                    log.HostName = Environment.MachineName;
                     // Prefixes the app version with a "|" separator. Note that this mutates the
                     // caller's object, so posting the same instance twice adds the prefix twice.
-                    _log.ErrorMessage = PCInfo.GetAppVersionID() + "|" + _log.ErrorMessage;
-                    var result = client.PostAsJsonAsync(ErrorLogUrl, _log);
+                    log.ErrorMessage = PCInfo.GetAppVersionID() + "|" + log.ErrorMessage;
+                    var result = client.PostAsJsonAsync(ErrorLogUrl, log);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
 
                     }
@@ -74,39 +74,39 @@ namespace Selnerio.CISO.SysInfo.DB
             {
             }
         }
-        public static string UpdateInternerSpeedDate(SysInfoDTO.InternetSpeedInfoDTO _data)
+        public static string UpdateInternetSpeedData(SysInfoDTO.InternetSpeedInfoDTO speedInfo)
         {
             try
             {
-                object response = null;
+                object answer = null;
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                HttpClientHandler httpClientHandler = new HttpClientHandler();
-                httpClientHandler.UseDefaultCredentials = true;
-                using (var client = new HttpClient(httpClientHandler))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     // Add an Accept header for JSON format.
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    var result = client.PostAsJsonAsync(InternetSpeedUrl, _data);
+                    var result = client.PostAsJsonAsync(InternetSpeedUrl, speedInfo);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
-                        var resonseData = x.Content;
-                        var resultInd = resonseData.ReadAsStringAsync();
-                        resultInd.Wait();
-                        var ugd = resultInd.Result;
-                        response = JsonConvert.DeserializeObject(ugd.ToString());
+                        var responseContent = response.Content;
+                        var readTask = responseContent.ReadAsStringAsync();
+                        readTask.Wait();
+                        var body = readTask.Result;
+                        answer = JsonConvert.DeserializeObject(body);
                     }
                     else
                     {
-                        response = x.ToString();
+                        answer = response.ToString();
                     }
                     // Returns either the deserialized JSON rendered back to text or the full
                     // response description. On an exception the error details are returned
                     // instead, so the caller receives a string in every case.
-                    return response.ToString();
+                    return answer.ToString();
                 }
             }
             catch (Exception ex)
@@ -116,7 +116,7 @@ namespace Selnerio.CISO.SysInfo.DB
             }
         }
 
-        internal static SysInfoDTO.ConsolidatedDeviceInfoDTO DatatoDTOConversion(List<Selnerio.CISO.SysInfo.DTO.DeviceDTO.SysInfo> _DeviceInfo, List<PCNetworkInterfaceInfo> networkInterfaceInfo, List<PcNetworkInfo> NetworkInfo, DateTime runat)
+        internal static SysInfoDTO.ConsolidatedDeviceInfoDTO DatatoDTOConversion(List<Selnerio.CISO.SysInfo.DTO.DeviceDTO.SysInfo> _DeviceInfo, List<PCNetworkInterfaceInfo> networkInterfaceInfo, List<PcNetworkInfo> networkInfo, DateTime runat)
         {
             var MainDTO = new SysInfoDTO.ConsolidatedDeviceInfoDTO()
             {
@@ -148,7 +148,7 @@ namespace Selnerio.CISO.SysInfo.DB
                     MainDTO.DeviceInfo.ProcessorId = GetSysInfoDictionaryResult(_DeviceInfo.Where(e => e.ID.Equals(3)).FirstOrDefault(), "processorID");
                     MainDTO.DeviceInfo.ProcessorName = GetSysInfoDictionaryResult(_DeviceInfo.Where(e => e.ID.Equals(3)).FirstOrDefault(), "Name");
                     MainDTO.DeviceInfo.RunAt = runat.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                    MainDTO.DeviceInfo.ServiceTag = PCInfo._outputST;
+                    MainDTO.DeviceInfo.ServiceTag = PCInfo.ServiceTag;
                     MainDTO.DeviceInfo.SystemType = PCInfo.ReviewPCLap();
                     MainDTO.DeviceInfo.VersionId = PCInfo.GetAppVersionID();
                     MainDTO.DeviceInfo.UpTime = GetSysInfoDictionaryResult(_DeviceInfo.Where(e => e.ID.Equals(1)).FirstOrDefault(), "LastBootUpTime");
@@ -184,7 +184,7 @@ namespace Selnerio.CISO.SysInfo.DB
                         MainDTO.NetworkStatus.Add(networkstatusItem);
                     }
 
-                    foreach (var networkItem in NetworkInfo)
+                    foreach (var networkItem in networkInfo)
                     {
                         var networkstatusItem = new SysInfoDTO.UserNetworkStatusDTO();
                         // Every entry from this second source is tagged with DeviceInfoId 1, while
@@ -228,37 +228,37 @@ namespace Selnerio.CISO.SysInfo.DB
         /// Returns null when the entry, its Results or the key is missing, so callers get null
         /// rather than an exception for absent WMI-style fields.
         /// </summary>
-        private static string GetSysInfoDictionaryResult(Selnerio.CISO.SysInfo.DTO.DeviceDTO.SysInfo _sysInfo, string term)
+        private static string GetSysInfoDictionaryResult(DTO.DeviceDTO.SysInfo sysInfo, string term)
         {
-            if (_sysInfo != null && _sysInfo.Results != null && _sysInfo.Results.ContainsKey(term))
+            if (sysInfo != null && sysInfo.Results != null && sysInfo.Results.ContainsKey(term))
             {
-                return _sysInfo.Results[term].ToString();
+                return sysInfo.Results[term].ToString();
             }
             else
                 return null;
         }
 
-        public static bool UpdateUserDeviceData(SysInfoDTO.ConsolidatedDeviceInfoDTO DeviceData)
+        public static bool UpdateUserDeviceData(SysInfoDTO.ConsolidatedDeviceInfoDTO deviceData)
         {
             try
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
-                    var result = client.PostAsJsonAsync(UpdateUserDeviceDataUrl, DeviceData);
+                    var result = client.PostAsJsonAsync(UpdateUserDeviceDataUrl, deviceData);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
                         // Returns the server's boolean only on success. Any other status or
                         // exception falls through to false.
-                        var q = x.Content.ReadAsAsync<bool>();
-                        q.Wait();  return q.Result;
+                        var readTask = response.Content.ReadAsAsync<bool>();
+                        readTask.Wait();  return readTask.Result;
 
                     }
                 }
@@ -269,32 +269,32 @@ namespace Selnerio.CISO.SysInfo.DB
             }
             return false;
         }
-        public static UserConfigurationModel GetUserConfig(string NTLoginName)
+        public static UserConfigurationModel GetUserConfig(string ntLoginName)
         {
             try
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     // The user name is URL-encoded, so characters like & or # stay in the name.
-                    var result = client.GetAsync(GetConfigUrl + "?NTUserName=" + Uri.EscapeDataString(NTLoginName));
+                    var result = client.GetAsync(GetConfigUrl + "?NTUserName=" + Uri.EscapeDataString(ntLoginName));
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
-                        var cgResult = x.Content.ReadAsAsync<UserConfigurationModel>();
-                        cgResult.Wait();
+                        var readTask = response.Content.ReadAsAsync<UserConfigurationModel>();
+                        readTask.Wait();
                         // Wait() has already completed the task or thrown, so this check always
                         // passes here. A null return therefore means a non-success status or an
                         // exception.
-                        if (cgResult.IsCompleted)
+                        if (readTask.IsCompleted)
                         {
-                            return cgResult.Result;
+                            return readTask.Result;
                         }
                     }
                 }
@@ -310,16 +310,16 @@ namespace Selnerio.CISO.SysInfo.DB
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     var result = client.PostAsJsonAsync(PingResponseUpdateUrl, log);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
 
                     }
@@ -341,9 +341,6 @@ namespace Selnerio.CISO.SysInfo.DB
             try
             {
                 result.StatusCheckTime = DateTime.UtcNow;
-                TimeSpan dt = new TimeSpan(0);
-                TimeSpan dl = new TimeSpan(0);
-                TimeSpan ut = new TimeSpan(0);
                 double dlvalue = 0;
                 double utvalue = 0;
                 List<TimeSpan> tsList = new List<TimeSpan>();
@@ -366,8 +363,8 @@ namespace Selnerio.CISO.SysInfo.DB
                     // Averages the successful pings in milliseconds and rebuilds a TimeSpan at
                     // 10,000 ticks per millisecond. Pings of 20, 30 and 40 ms average to 30 ms,
                     // which is 300,000 ticks.
-                    var tottsList = tsList.Sum(e => e.TotalMilliseconds) / tsList.Count();
-                    var tsAvg = new TimeSpan((long)(tottsList * (double)10000));
+                    var averageMilliseconds = tsList.Sum(e => e.TotalMilliseconds) / tsList.Count();
+                    var tsAvg = new TimeSpan((long)(averageMilliseconds * TimeSpan.TicksPerMillisecond));
                     result.Latency = (int)tsAvg.TotalMilliseconds;
                     result.HostName = Environment.MachineName;
                     result.NTUserName = Environment.UserName;
@@ -408,7 +405,7 @@ namespace Selnerio.CISO.SysInfo.DB
             sw.Stop();
             // Truncates to whole seconds, so a run shorter than one second reports 0. The
             // stopwatch covers pings, downloads and uploads together.
-            result.RunDuration = (int)(sw.Elapsed).TotalSeconds;
+            result.RunDuration = (int)sw.Elapsed.TotalSeconds;
             return result;
         }
 
@@ -447,7 +444,6 @@ namespace Selnerio.CISO.SysInfo.DB
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             double dl = 0;
             TimeSpan DownloadTime = new TimeSpan(0);
-            TimeSpan tsTotal = new TimeSpan(0);
             try
             {
                 using (WebClient webclient = new WebClient())
@@ -500,7 +496,7 @@ namespace Selnerio.CISO.SysInfo.DB
                     Stopwatch swatch = new Stopwatch();
                     swatch.Reset();
                     swatch.Start();
-                    var rs = webclient.UploadData(UploadTestUrl, data);
+                    webclient.UploadData(UploadTestUrl, data);
                     swatch.Stop();
                     if (data != null && data.Length > 0)
                     {
@@ -528,7 +524,7 @@ namespace Selnerio.CISO.SysInfo.DB
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                string sErrorLog = string.Empty, ipaddress = string.Empty, Timezonevalue = string.Empty;
+                string ipaddress = string.Empty, Timezonevalue = string.Empty;
                 string xml = "<?xml version=\"1.0\" encoding=\"utf-16\"?>";
                 string xmlItem = string.Empty;
                 System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(DataTable));
@@ -536,10 +532,10 @@ namespace Selnerio.CISO.SysInfo.DB
                 {
                     xs.Serialize(sw, dt);
                     //Remove unwanted node previosuly added
-                    string r = sw.ToString().Replace(xml, "").Replace("\r\n<DataTable", "<DataTable");
+                    string tableXml = sw.ToString().Replace(xml, "").Replace("\r\n<DataTable", "<DataTable");
                     // The XML is URL-encoded here, and FormUrlEncodedContent encodes it again when
                     // the form is posted.
-                    xmlItem = HttpUtility.UrlEncode(r);
+                    xmlItem = HttpUtility.UrlEncode(tableXml);
                 }
                 string localTimeZone = PCInfo.GetLocalTimeZone();
                 ipaddress = PCInfo.GetSystemIPOld();
@@ -554,41 +550,40 @@ namespace Selnerio.CISO.SysInfo.DB
                     Timezonevalue = string.Empty;
                 }
 
-                string osv = PCInfo.GetOSEdition();
-                string VERIDv = PCInfo.GetAppVersionID();
-                string dtf = PCInfo.LocalDateFormat();
-                string tmpf = PCInfo.LocalTimeFormat();
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                string osEdition = PCInfo.GetOSEdition();
+                string versionId = PCInfo.GetAppVersionID();
+                string dateFormat = PCInfo.LocalDateFormat();
+                string timeFormat = PCInfo.LocalTimeFormat();
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     // Event logs go to an MVC route at the site root rather than under the api
                     // segment. The base URL is derived by dropping "/api/".
                     client.BaseAddress = new Uri(ServerApiBaseUrl.Replace("/api/", "/"));
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
-                    var content = new StringContent(xmlItem);
                     var parameters = new List<KeyValuePair<string, string>>();
                     parameters.Add(new KeyValuePair<string, string>("xmlData", xmlItem));
-                    parameters.Add(new KeyValuePair<string, string>("RunTime", RunTime + ""));
+                    parameters.Add(new KeyValuePair<string, string>("RunTime", RunTime.ToString()));
                     parameters.Add(new KeyValuePair<string, string>("TimeZone", localTimeZone));
                     parameters.Add(new KeyValuePair<string, string>("IPv4", ipaddress));
                     // The value posted under the IPv6 field is the local UTC offset, such as
                     // "05:30:00". The server-side field name is kept as it stands.
                     parameters.Add(new KeyValuePair<string, string>("IPv6", Timezonevalue));
-                    parameters.Add(new KeyValuePair<string, string>("OSversionName", osv));
-                    parameters.Add(new KeyValuePair<string, string>("VersionID", VERIDv));
-                    parameters.Add(new KeyValuePair<string, string>("DateFormat", dtf));
-                    parameters.Add(new KeyValuePair<string, string>("TimeFormat", tmpf));
+                    parameters.Add(new KeyValuePair<string, string>("OSversionName", osEdition));
+                    parameters.Add(new KeyValuePair<string, string>("VersionID", versionId));
+                    parameters.Add(new KeyValuePair<string, string>("DateFormat", dateFormat));
+                    parameters.Add(new KeyValuePair<string, string>("TimeFormat", timeFormat));
 
                     var httpContent = new FormUrlEncodedContent(parameters);
                     var result = client.PostAsync("Home/UploadEventLogs", httpContent);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
-                        var q = x.Content.ReadAsStringAsync();
-                        q.Wait();
-                        return q.Result;
+                        var readTask = response.Content.ReadAsStringAsync();
+                        readTask.Wait();
+                        return readTask.Result;
                     }
                 }
             }
@@ -601,81 +596,81 @@ namespace Selnerio.CISO.SysInfo.DB
             return "Error";
         }
 
-        public static string CisoSpeedTestResultUpdate(CISOBL.DTO.SpeedTestResult STR)
+        public static string CisoSpeedTestResultUpdate(CISOBL.DTO.SpeedTestResult speedTestResult)
         {
-            string r = null;
+            string answer = null;
             try
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    var result = client.PostAsJsonAsync(InsertCISOSpeedTest, STR);
+                    var result = client.PostAsJsonAsync(InsertCISOSpeedTest, speedTestResult);
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
-                        var resonseData = x.Content;
-                        var resultInd = resonseData.ReadAsStringAsync();
-                        resultInd.Wait();
-                        var ugd = resultInd.Result;
+                        var responseContent = response.Content;
+                        var readTask = responseContent.ReadAsStringAsync();
+                        readTask.Wait();
+                        var body = readTask.Result;
                         // The response body is expected to be a JSON string literal. A non-string
                         // body makes deserialization throw, which yields "Error".
-                        r = JsonConvert.DeserializeObject<string>(ugd.ToString());
+                        answer = JsonConvert.DeserializeObject<string>(body);
                     }
                     else
-                        r = "Err: " + x.ToString();
+                        answer = "Err: " + response.ToString();
                 }
             }
             catch (Exception ex)
             {
-                r = "Error";
+                answer = "Error";
             }
-            return r;
+            return answer;
         }
 
         public static CISOBL.DTO.CisoUserConfig CISOUserConfigInfo()
         {
             // Starts from an empty config so that a failure returns an object with ErrorMsg set
             // rather than null. A successful call replaces it entirely.
-            var r = new CISOBL.DTO.CisoUserConfig();
+            var config = new CISOBL.DTO.CisoUserConfig();
             try
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                var hch = new HttpClientHandler();
-                hch.UseDefaultCredentials = true;
-                using (var client = new HttpClient(hch))
+                var handler = new HttpClientHandler();
+                handler.UseDefaultCredentials = true;
+                using (var client = new HttpClient(handler))
                 {
                     client.BaseAddress = new Uri(ServerApiBaseUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     var result = client.GetAsync(GetCISOUserConfigInfo + "?NTUserName=" + Uri.EscapeDataString(Environment.UserName));
                     result.Wait();
-                    HttpResponseMessage x = result.Result;
-                    if (x.IsSuccessStatusCode)
+                    HttpResponseMessage response = result.Result;
+                    if (response.IsSuccessStatusCode)
                     {
-                        var resonseData = x.Content;
-                        var resultInd = resonseData.ReadAsStringAsync();
-                        resultInd.Wait();
-                        var ugd = resultInd.Result;
-                        r = JsonConvert.DeserializeObject<CISOBL.DTO.CisoUserConfig>(ugd.ToString());
+                        var responseContent = response.Content;
+                        var readTask = responseContent.ReadAsStringAsync();
+                        readTask.Wait();
+                        var body = readTask.Result;
+                        config = JsonConvert.DeserializeObject<CISOBL.DTO.CisoUserConfig>(body);
                     }
                     else
-                        r.ErrorMsg = x.ToString();
+                        config.ErrorMsg = response.ToString();
                 }
             }
             catch (Exception ex)
             {
                 // Includes the inner exception message because task Wait() wraps network failures
                 // in an AggregateException, and the outer message alone says little.
-                var sysErr = ex.InnerException != null && ex.InnerException.Message != null ? ex.InnerException.Message.ToString() : "";
-                r.ErrorMsg = "Err: " + ex.Message + "|" + sysErr;
+                var sysErr = ex.InnerException != null && ex.InnerException.Message != null ? ex.InnerException.Message : "";
+                config.ErrorMsg = "Err: " + ex.Message + "|" + sysErr;
             }
-            return r;
+            return config;
         }
 
     }

@@ -27,7 +27,7 @@ namespace Selnerio.CISO.SysInfo.Helper
         };
 
         /// <summary>The BIOS serial number.</summary>
-        internal static string _outputST = GetSysInfo(9).Select(e => e.Results.ContainsKey("SerialNumber") ? e.Results["SerialNumber"].ToString() : null).FirstOrDefault() ?? string.Empty;
+        internal static string ServiceTag = GetSysInfo(9).Select(e => e.Results.ContainsKey("SerialNumber") ? e.Results["SerialNumber"].ToString() : null).FirstOrDefault() ?? string.Empty;
 
         internal static List<DTO.DeviceDTO.SysInfo> GetSysInfo(params int[] ids)
         {
