@@ -47,7 +47,7 @@ namespace SelneRio.ServerApi.Model
         /// DateTime.MinValue.
         /// </summary>
         [DataMember]
-        public System.Nullable<System.DateTime> ReasonIdUpdatedOn { get; set; }
+        public DateTime? ReasonIdUpdatedOn { get; set; }
 
         [DataMember]
         public string LocalTimeZone { get; set; }
