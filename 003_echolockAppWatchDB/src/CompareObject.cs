@@ -10,7 +10,7 @@ namespace echolockAppWatch.DB
         /// <summary>
         /// Only properties named here are compared. All others are ignored.
         /// </summary>
-        static List<string> exception = new List<string>()
+        static List<string> watchedProperties = new List<string>()
         { 
             "AppWatcher",
             "ConsolidateTiming",
@@ -31,15 +31,15 @@ namespace echolockAppWatch.DB
                 {
                     // If obj2 has no property with this name, the next line throws and the
                     // property is skipped.
-                    PropertyInfo technicalAssignment = obj2.GetType().GetProperty(property.Name);
-                    if (exception.Contains(technicalAssignment.Name))
+                    PropertyInfo otherProperty = obj2.GetType().GetProperty(property.Name);
+                    if (watchedProperties.Contains(otherProperty.Name))
                     {
                         if (property.PropertyType.Name.Equals("List`1"))
                         {
                             try
                             {
                                 dynamic value1 = property.GetValue(obj1, null);
-                                dynamic value2 = technicalAssignment.GetValue(obj2, null);
+                                dynamic value2 = otherProperty.GetValue(obj2, null);
                                 // A list on one side only differs from the missing one.
                                 if ((value1 == null) != (value2 == null))
                                     return false;
@@ -53,38 +53,38 @@ namespace echolockAppWatch.DB
                                 // exactly one obj2 item. Two empty lists count as the same.
                                 if (value1Count == value2Count)
                                 {
-                                    int value1CountCopy = value1.Count - 1;
+                                    int index1 = value1.Count - 1;
 
-                                    while (value1CountCopy > -1)
+                                    while (index1 > -1)
                                     {
                                         IsSameList = false;
-                                        int value2Copy = value2.Count - 1;
+                                        int index2 = value2.Count - 1;
 
-                                        while (value2Copy > -1)
+                                        while (index2 > -1)
                                         {
                                             // Items are compared by calling Compare again, which
                                             // looks only at their watched properties. Two items
                                             // with none of those properties always count as equal.
-                                            if (Compare(value1[value1CountCopy], value2[value2Copy]))
+                                            if (Compare(value1[index1], value2[index2]))
                                             {
                                                 // Each matched item is removed from the copy of
                                                 // obj2's list so it cannot match a second item from
                                                 // obj1, which makes duplicates count correctly.
-                                                value2.Remove(value2[value2Copy]);
-                                                value2Copy = -1;
+                                                value2.Remove(value2[index2]);
+                                                index2 = -1;
                                                 IsSameList = true;
                                             }
 
                                             // Reaching index 0 without a match means this obj1
                                             // item has no partner, so the copies differ.
-                                            if (!IsSameList && value2Copy == 0)
+                                            if (!IsSameList && index2 == 0)
                                             {
                                                 return false;
                                             }
 
-                                            value2Copy--;
+                                            index2--;
                                         }
-                                        value1CountCopy--;
+                                        index1--;
                                     }
                                 }
                                 else
@@ -96,9 +96,9 @@ namespace echolockAppWatch.DB
                             {
                             }
                         }
-                        else if (!Equals(property.GetValue(obj1, null), technicalAssignment.GetValue(obj2, null)))
+                        else if (!Equals(property.GetValue(obj1, null), otherProperty.GetValue(obj2, null)))
                         {
-                            if (exception.Contains(property.Name))
+                            if (watchedProperties.Contains(property.Name))
                             {
                                 IsSame = false;
                                 return IsSame;
