@@ -121,15 +121,15 @@ namespace Tests
         {
             FileLocation.Root = StandIn.Folder();
             DBConnection.GetBreakReason(Token());
-            string xml = File.ReadAllText(FileLocation.BRPath_Decript);
+            string xml = File.ReadAllText(FileLocation.BRPath_Decrypt);
             Assert.Contains("Lunch", xml);
             Assert.DoesNotContain("Retired reason", xml);
-            Assert.True(File.Exists(FileLocation.BRPath_Encript));
+            Assert.True(File.Exists(FileLocation.BRPath_Encrypt));
             // The placeholder key is no valid key: the failed encryption is logged.
             Assert.Contains("Create Reason File", File.ReadAllText(FileLocation.ErrorLogPath));
 
             string twin = FileLocation.Root + "twin.dat", back = FileLocation.Root + "back.xml";
-            FileCrypt.EncryptFile(FileLocation.BRPath_Decript, twin, "8charkey");
+            FileCrypt.EncryptFile(FileLocation.BRPath_Decrypt, twin, "8charkey");
             Assert.True(FileCrypt.DecryptFile(twin, back, "8charkey"));
             Assert.Equal(xml, File.ReadAllText(back));
 
@@ -137,9 +137,9 @@ namespace Tests
             AppResources.WebApiUrl = "http://127.0.0.1:1/echolock/api/";
             try
             {
-                File.WriteAllText(FileLocation.BRPath_Decript, "old");
+                File.WriteAllText(FileLocation.BRPath_Decrypt, "old");
                 DBConnection.GetBreakReason("token");
-                Assert.Equal("old", File.ReadAllText(FileLocation.BRPath_Decript));
+                Assert.Equal("old", File.ReadAllText(FileLocation.BRPath_Decrypt));
                 Assert.False(DBConnection.ReviewDBConnection());
                 Assert.NotEqual("", Flags.errDBConnection);
             }

@@ -21,8 +21,8 @@ namespace EchoLockBL
         public static string ErrorLogPath { get { return Root + "ErrorLog_Lnd.dat"; } }
         public static string ErrorLogPathDB { get { return Root + "ErrorLog_Stg.dat"; } }
         public static string ScreenLogPath { get { return Root + "ScreenLog.dat"; } }
-        public static string BRPath_Decript { get { return Root + "BreakReason.xml"; } }
-        public static string BRPath_Encript { get { return Root + "BreakReason.dat"; } }
+        public static string BRPath_Decrypt { get { return Root + "BreakReason.xml"; } }
+        public static string BRPath_Encrypt { get { return Root + "BreakReason.dat"; } }
         public static string UserLogFile { get { return Root + "Users"; } }
         public static string elAutolockExe { get { return Root + "ELAutoLock.exe"; } }
         public static string AppWatcherExePath { get { return Root + "echolockAppWatch.exe"; } }

@@ -31,24 +31,24 @@ namespace EchoLockBL.Database
         {
             try
             {
-                List<LookupBreakReasonDTO> listobj = new List<LookupBreakReasonDTO>();
+                List<LookupBreakReasonDTO> breakReasons = new List<LookupBreakReasonDTO>();
 
                 var handler = new HttpClientHandler()
                 {
                     UseDefaultCredentials = true
                 };
-                using (var _client = new HttpClient(handler))
+                using (var client = new HttpClient(handler))
                 {
-                    _client.BaseAddress = new Uri(AppResources.WebApiUrl);
+                    client.BaseAddress = new Uri(AppResources.WebApiUrl);
 
                     // The server is asked for XML, so the success body is read through the
                     // formatter for that media type.
-                    _client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
+                    client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
 
-                    var taskLogin = _client.GetAsync("Common/GetBreakReasonLookup");
-                    taskLogin.Wait();
+                    var lookupTask = client.GetAsync("Common/GetBreakReasonLookup");
+                    lookupTask.Wait();
 
-                    var result = taskLogin.Result;
+                    var result = lookupTask.Result;
                     if (result.IsSuccessStatusCode)
                     {
                         // The list is only read to complete the round trip. The outcome does not
@@ -56,7 +56,7 @@ namespace EchoLockBL.Database
                         var readTask = result.Content.ReadAsAsync<List<LookupBreakReasonDTO>>();
                         readTask.Wait();
 
-                        listobj = readTask.Result;
+                        breakReasons = readTask.Result;
                     }
                     else
                     {
@@ -73,7 +73,7 @@ namespace EchoLockBL.Database
             }
             catch (Exception ex)
             {
-                Flags.errDBConnection = ex.Message.ToString();
+                Flags.errDBConnection = ex.Message;
 
                 return false;
             }
@@ -111,11 +111,11 @@ namespace EchoLockBL.Database
             {
                 if (Flags.eventLogID == 0 && Flags.eventLogDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.EventLogPath);
+                    string[] inputLines = File.ReadAllLines(FileLocation.EventLogPath);
 
-                    if (inputString.Length != 0)
+                    if (inputLines.Length != 0)
                     {
-                        File.AppendAllLines(FileLocation.EventLogPathDB, inputString);
+                        File.AppendAllLines(FileLocation.EventLogPathDB, inputLines);
                         // The landing file is emptied only after the append succeeded, so a failed
                         // append leaves the events in place for the next attempt.
                         File.WriteAllText(FileLocation.EventLogPath, string.Empty);
@@ -141,12 +141,12 @@ namespace EchoLockBL.Database
             {
                 if (Flags.unLockEventID == 0 && Flags.eventLogDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.UnlockEventPath);
-                    if (inputString != null)
+                    string[] inputLines = File.ReadAllLines(FileLocation.UnlockEventPath);
+                    if (inputLines != null)
                     {
-                        if (inputString.Length != 0)
+                        if (inputLines.Length != 0)
                         {
-                            File.AppendAllLines(FileLocation.EventLogPathDB, inputString);
+                            File.AppendAllLines(FileLocation.EventLogPathDB, inputLines);
                             File.WriteAllText(FileLocation.UnlockEventPath, string.Empty);
                         }
                     }
@@ -163,19 +163,19 @@ namespace EchoLockBL.Database
 
         /// <summary>
         /// With ReviewUnlock set, the upload runs only if the landing file was moved. Without it,
-        /// res stays false, so only the already staged file is sent, unless another upload holds it.
+        /// moved stays false, so only the already staged file is sent, unless another upload holds it.
         /// </summary>
         public static void EventLogtoDB(bool ReviewUnlock, string tokenKey)
         {
             bool held = false;
             try
             {
-                bool res = false;
+                bool moved = false;
                 if (ReviewUnlock)
                 {
-                    res = EventLogMovement();
+                    moved = EventLogMovement();
                 }
-                if (((res && ReviewUnlock) || (!ReviewUnlock && !res)) && Flags.eventLogDBID == 0)
+                if (((moved && ReviewUnlock) || (!ReviewUnlock && !moved)) && Flags.eventLogDBID == 0)
                 {
                     // Marks the staging file as in use so the movement methods leave it alone
                     // until the finally block clears the flag.
@@ -183,10 +183,9 @@ namespace EchoLockBL.Database
                     held = true;
 
                     List<int> sentLines = new List<int>();
-                    // The file is read twice. The indices collected from inputString are removed
+                    // The file is read twice. The indices collected from inputLines are removed
                     // from lines, so both must see the same content.
-                    string[] inputString = File.ReadAllLines(FileLocation.EventLogPathDB);
-                    Type type = typeof(LockEventsDTO);
+                    string[] inputLines = File.ReadAllLines(FileLocation.EventLogPathDB);
                     string strEvent = string.Empty;
 
                     List<string> lines = new List<string>(File.ReadAllLines(FileLocation.EventLogPathDB));
@@ -194,21 +193,21 @@ namespace EchoLockBL.Database
                     if (lines != null)
                     {
 
-                        if (inputString != null)
+                        if (inputLines != null)
                         {
-                            if (inputString.Length != 0)
+                            if (inputLines.Length != 0)
                             {
                                 // If the service is unreachable, no line is marked and the whole
                                 // file stays queued for a later run.
-                                bool check = ReviewDBConnection();
+                                bool reachable = ReviewDBConnection();
 
-                                if (check)
+                                if (reachable)
                                 {
 
 
-                                    for (int i = 0; i < inputString.Length; i++)
+                                    for (int i = 0; i < inputLines.Length; i++)
                                     {
-                                        strEvent = inputString[i];
+                                        strEvent = inputLines[i];
                                         bool validjson = Flags.ValidateJson(strEvent, "Event");
 
                                         if (validjson)
@@ -216,7 +215,7 @@ namespace EchoLockBL.Database
 
 
 
-                                            object resObject = JsonConvert.DeserializeObject(strEvent, type);
+                                            object resObject = JsonConvert.DeserializeObject(strEvent, typeof(LockEventsDTO));
                                             if (resObject != null)
                                             {
                                                 string insertResult = ServerApiCalls.EventsDBInsert((LockEventsDTO)resObject, tokenKey);
@@ -278,7 +277,7 @@ namespace EchoLockBL.Database
                 // itself is uploaded to that service.
                 if (ReviewDBConnection())
                 {
-                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message.ToString());
+                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message);
                 }
             }
             finally
@@ -306,8 +305,7 @@ namespace EchoLockBL.Database
                 var eventLogPathDB = uFolder + "EventLog_Stg.dat";
                 var eventLogPath = uFolder + "EventLog_Lnd.dat";
                 List<int> sentLines = new List<int>();
-                string[] inputString = File.ReadAllLines(eventLogPath);
-                Type type = typeof(LockEventsDTO);
+                string[] inputLines = File.ReadAllLines(eventLogPath);
                 string strEvent = string.Empty;
 
                 List<string> lines = new List<string>(File.ReadAllLines(eventLogPath));
@@ -315,19 +313,19 @@ namespace EchoLockBL.Database
                 if (lines != null)
                 {
 
-                    if (inputString != null)
+                    if (inputLines != null)
                     {
-                        if (inputString.Length != 0)
+                        if (inputLines.Length != 0)
                         {
-                            bool check = ReviewDBConnection();
+                            bool reachable = ReviewDBConnection();
 
-                            if (check)
+                            if (reachable)
                             {
 
 
-                                for (int i = 0; i < inputString.Length; i++)
+                                for (int i = 0; i < inputLines.Length; i++)
                                 {
-                                    strEvent = inputString[i];
+                                    strEvent = inputLines[i];
                                     bool validjson = Flags.ValidateJson(strEvent, "Event");
 
                                     if (validjson)
@@ -335,14 +333,14 @@ namespace EchoLockBL.Database
 
 
 
-                                        object resObject = JsonConvert.DeserializeObject(strEvent, type);
+                                        object resObject = JsonConvert.DeserializeObject(strEvent, typeof(LockEventsDTO));
                                         if (resObject != null)
                                         {
-                                            string res = ServerApiCalls.EventsDBInsert((LockEventsDTO)resObject, tokenKey);
+                                            string insertResult = ServerApiCalls.EventsDBInsert((LockEventsDTO)resObject, tokenKey);
 
                                             // The same completion rule applies: success or "User
                                             // Not Found" removes the line.
-                                            if (res == "Success" || res == "User Not Found")
+                                            if (insertResult == "Success" || insertResult == "User Not Found")
                                             {
                                                 sentLines.Add(i);
                                             }
@@ -387,7 +385,7 @@ namespace EchoLockBL.Database
             {
                 if (ReviewDBConnection())
                 {
-                    ManageErrorLog.WriteServerErrorLog(UserAccount, GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message.ToString());
+                    ManageErrorLog.WriteServerErrorLog(UserAccount, GetSysTime.CurrentUTCTime(), "Event DBImport", ex.Message);
                 }
             }
         }
@@ -406,11 +404,11 @@ namespace EchoLockBL.Database
             {
                 if (Flags.appEventID == 0 && Flags.appDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.AppWatchLogPath);
+                    string[] inputLines = File.ReadAllLines(FileLocation.AppWatchLogPath);
 
-                    if (inputString.Length != 0)
+                    if (inputLines.Length != 0)
                     {
-                        File.AppendAllLines(FileLocation.AppWatchLogPathDB, inputString);
+                        File.AppendAllLines(FileLocation.AppWatchLogPathDB, inputLines);
                         File.WriteAllText(FileLocation.AppWatchLogPath, string.Empty);
                     }
 
@@ -430,11 +428,11 @@ namespace EchoLockBL.Database
             {
                 if (Flags.appEventID == 0 && Flags.appDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPath);
+                    string[] inputLines = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPath);
 
-                    if (inputString.Length != 0)
+                    if (inputLines.Length != 0)
                     {
-                        File.AppendAllLines(FileLocation.ConsolidatedAppWatchLogPathDB, inputString);
+                        File.AppendAllLines(FileLocation.ConsolidatedAppWatchLogPathDB, inputLines);
                         File.WriteAllText(FileLocation.ConsolidatedAppWatchLogPath, string.Empty);
                     }
 
@@ -458,11 +456,11 @@ namespace EchoLockBL.Database
             {
                 if (Flags.appEventID == 0 && Flags.appDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathOvr);
+                    string[] inputLines = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathOvr);
 
-                    if (inputString.Length != 0)
+                    if (inputLines.Length != 0)
                     {
-                        File.AppendAllLines(FileLocation.ConsolidatedAppWatchLogPath, inputString);
+                        File.AppendAllLines(FileLocation.ConsolidatedAppWatchLogPath, inputLines);
                         File.WriteAllText(FileLocation.ConsolidatedAppWatchLogPathOvr, string.Empty);
                     }
 
@@ -484,37 +482,36 @@ namespace EchoLockBL.Database
             bool held = false;
             try
             {
-                bool res = AppWatchLogMovement();
-                if (res)
+                bool moved = AppWatchLogMovement();
+                if (moved)
                 {
                     Flags.appDBID = 1;
                     held = true;
                     List<int> sentLines = new List<int>();
-                    string[] inputString = File.ReadAllLines(FileLocation.AppWatchLogPathDB);
-                    Type type = typeof(AppWatcherDTO);
+                    string[] inputLines = File.ReadAllLines(FileLocation.AppWatchLogPathDB);
                     string strApp = string.Empty;
 
                     List<string> lines = new List<string>(File.ReadAllLines(FileLocation.AppWatchLogPathDB));
 
-                    if (inputString != null && lines != null)
+                    if (inputLines != null && lines != null)
                     {
-                        if (inputString.Length != 0)
+                        if (inputLines.Length != 0)
                         {
-                            bool check = ReviewDBConnection();
+                            bool reachable = ReviewDBConnection();
 
-                            if (check)
+                            if (reachable)
                             {
 
 
-                                for (int i = 0; i < inputString.Length; i++)
+                                for (int i = 0; i < inputLines.Length; i++)
                                 {
-                                    strApp = inputString[i];
+                                    strApp = inputLines[i];
                                     bool validjson = Flags.ValidateJson(strApp, "App");
 
                                     if (validjson)
                                     {
 
-                                        object resObject = JsonConvert.DeserializeObject(strApp, type);
+                                        object resObject = JsonConvert.DeserializeObject(strApp, typeof(AppWatcherDTO));
                                         if (resObject != null)
                                         {
                                             string insertResult = ServerApiCalls.AppWatchEntryDBInsert((AppWatcherDTO)resObject, tokenKey);
@@ -565,7 +562,7 @@ namespace EchoLockBL.Database
                     // them open, so they are not logged.
                     if (!ex.ToString().Contains("it is being used by another process"))
                     {
-                        ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "AppWatch DBImport", ex.Message.ToString());
+                        ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "AppWatch DBImport", ex.Message);
                     }
                 }
             }
@@ -586,37 +583,36 @@ namespace EchoLockBL.Database
             bool held = false;
             try
             {
-                bool res = ConAppWatchLogMovement();
-                if (res)
+                bool moved = ConAppWatchLogMovement();
+                if (moved)
                 {
                     Flags.appDBID = 1;
                     held = true;
                     List<int> sentLines = new List<int>();
-                    string[] inputString = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathDB);
+                    string[] inputLines = File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathDB);
                     // Lines are deserialized as a list, so the validator is called with "ConApp"
                     // rather than "App".
-                    Type type = typeof(List<ConsolidatedAppWatcherDTO>);
                     string strApp = string.Empty;
 
                     List<string> lines = new List<string>(File.ReadAllLines(FileLocation.ConsolidatedAppWatchLogPathDB));
 
-                    if (inputString.Length != 0)
+                    if (inputLines.Length != 0)
                     {
-                        bool check = ReviewDBConnection();
+                        bool reachable = ReviewDBConnection();
 
-                        if (check)
+                        if (reachable)
                         {
 
 
-                            for (int i = 0; i < inputString.Length; i++)
+                            for (int i = 0; i < inputLines.Length; i++)
                             {
-                                strApp = inputString[i];
+                                strApp = inputLines[i];
                                 bool validjson = Flags.ValidateJson(strApp, "ConApp");
 
                                 if (validjson)
                                 {
 
-                                    object resObject = JsonConvert.DeserializeObject(strApp, type);
+                                    object resObject = JsonConvert.DeserializeObject(strApp, typeof(List<ConsolidatedAppWatcherDTO>));
                                     if (resObject != null)
                                     {
                                         string insertResult = ServerApiCalls.ConsolidatedAppWatchEntryDBInsert((List<ConsolidatedAppWatcherDTO>)resObject, tokenKey);
@@ -664,7 +660,7 @@ namespace EchoLockBL.Database
                 {
                     if (!ex.ToString().Contains("it is being used by another process"))
                     {
-                        ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "AppWatch DBImport", ex.Message.ToString());
+                        ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "AppWatch DBImport", ex.Message);
                     }
                 }
             }
@@ -681,20 +677,20 @@ namespace EchoLockBL.Database
         /// </summary>
         public static bool ConsolidatedAppLogToDB(string tokenKey, List<ConsolidatedAppWatcherDTO> data)
         {
-            bool showResult = false;
+            bool sent = false;
             try
             {
-                string res = ServerApiCalls.ConsolidatedAppWatchEntryDBInsert(data, tokenKey);
+                string insertResult = ServerApiCalls.ConsolidatedAppWatchEntryDBInsert(data, tokenKey);
 
-                if (res == "Success" || res == "User Not Found")
+                if (insertResult == "Success" || insertResult == "User Not Found")
                 {
-                    showResult = true;
+                    sent = true;
                 }
             }
             catch (Exception)
             {
             }
-            return showResult;
+            return sent;
         }
         #endregion
 
@@ -710,9 +706,9 @@ namespace EchoLockBL.Database
             {
                 if (Flags.errorLogID == 0 && Flags.errorLogDBID == 0)
                 {
-                    string[] inputString = File.ReadAllLines(FileLocation.ErrorLogPath);
+                    string[] inputLines = File.ReadAllLines(FileLocation.ErrorLogPath);
 
-                    File.AppendAllLines(FileLocation.ErrorLogPathDB, inputString);
+                    File.AppendAllLines(FileLocation.ErrorLogPathDB, inputLines);
                     File.WriteAllText(FileLocation.ErrorLogPath, string.Empty);
 
                     return true;
@@ -739,32 +735,31 @@ namespace EchoLockBL.Database
                 Flags.errorLogDBID = 1;
                 held = true;
                 List<int> sentLines = new List<int>();
-                string[] inputString = File.ReadAllLines(FileLocation.ErrorLogPathDB);
+                string[] inputLines = File.ReadAllLines(FileLocation.ErrorLogPathDB);
                 List<string> lines = new List<string>(File.ReadAllLines(FileLocation.ErrorLogPathDB));
 
 
-                if (inputString.Length != 0)
+                if (inputLines.Length != 0)
                 {
-                    Type type = typeof(LockErrorLogsDTO);
                     string strErrLog = string.Empty;
-                    bool check = ReviewDBConnection();
-                    if (check)
+                    bool reachable = ReviewDBConnection();
+                    if (reachable)
                     {
-                        for (int i = 0; i < inputString.Length; i++)
+                        for (int i = 0; i < inputLines.Length; i++)
                         {
-                            strErrLog = inputString[i];
+                            strErrLog = inputLines[i];
 
                             bool validjson = Flags.ValidateJson(strErrLog, "Error");
 
                             if (validjson)
                             {
 
-                                object resObject = JsonConvert.DeserializeObject(strErrLog, type);
+                                object resObject = JsonConvert.DeserializeObject(strErrLog, typeof(LockErrorLogsDTO));
                                 if (resObject != null)
                                 {
-                                    string res = ServerApiCalls.ErrorEventsDBInsert((LockErrorLogsDTO)resObject, tokenKey);
+                                    string insertResult = ServerApiCalls.ErrorEventsDBInsert((LockErrorLogsDTO)resObject, tokenKey);
 
-                                    if (res == "Success" || res == "User Not Found")
+                                    if (insertResult == "Success" || insertResult == "User Not Found")
                                     {
                                         sentLines.Add(i);
                                     }
@@ -807,7 +802,7 @@ namespace EchoLockBL.Database
             {
                 if (ReviewDBConnection())
                 {
-                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Error DBImport", ex.Message.ToString());
+                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Error DBImport", ex.Message);
                 }
             }
             finally
@@ -835,27 +830,27 @@ namespace EchoLockBL.Database
                 // On a null result the existing files are left untouched.
                 if(result != null)
                 {
-                var stringwriter = Serialize(result);
-                    if (stringwriter.Length> 0 || stringwriter != null)
+                var xml = Serialize(result);
+                    if (xml.Length> 0 || xml != null)
                     {
-                        XmlDocument txt = new XmlDocument();
+                        XmlDocument document = new XmlDocument();
                         // Loading into XmlDocument checks that the serialized text is well formed
                         // before any existing file is deleted.
-                        txt.LoadXml(stringwriter);
+                        document.LoadXml(xml);
                         // Both copies are deleted first, so that no old copy survives next to the
                         // new one.
-                        if (File.Exists(FileLocation.BRPath_Decript))
+                        if (File.Exists(FileLocation.BRPath_Decrypt))
                         {
-                            File.Delete(FileLocation.BRPath_Decript);
+                            File.Delete(FileLocation.BRPath_Decrypt);
                         }
-                        if (File.Exists(FileLocation.BRPath_Encript))
+                        if (File.Exists(FileLocation.BRPath_Encrypt))
                         {
-                            File.Delete(FileLocation.BRPath_Encript);
+                            File.Delete(FileLocation.BRPath_Encrypt);
                         }
                         // The plain file is written first, because the encryption step reads it
                         // from disk to produce the encrypted copy.
-                        txt.Save(FileLocation.BRPath_Decript);
-                        FileCrypt.EncryptFile(FileLocation.BRPath_Decript, FileLocation.BRPath_Encript, "BREAK_REASON_FILE_KEY");
+                        document.Save(FileLocation.BRPath_Decrypt);
+                        FileCrypt.EncryptFile(FileLocation.BRPath_Decrypt, FileLocation.BRPath_Encrypt, "BREAK_REASON_FILE_KEY");
                         Flags.brFileCreate = 0;
                     }
                 }
@@ -866,7 +861,7 @@ namespace EchoLockBL.Database
             {
                 if (ReviewDBConnection())
                 {
-                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Create Reason File", ex.Message.ToString());
+                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Create Reason File", ex.Message);
                 }
             }
             finally
@@ -895,7 +890,7 @@ namespace EchoLockBL.Database
                 xmls.Serialize(stringwriter, obj);// write object data in xml format
                 strFile = stringwriter.ToString();
 
-                return strFile.ToString();
+                return strFile;
             }
         }
 

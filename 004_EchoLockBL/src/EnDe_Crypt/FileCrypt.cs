@@ -25,11 +25,9 @@ namespace EchoLockBL.EnDe_Crypt
             FileStream fsInputStream = null;
             try
             {
-                string passwordPhrase = Password;
                 UnicodeEncoding EncodingType = new UnicodeEncoding();
-                byte[] bytesPasswordKey = EncodingType.GetBytes(passwordPhrase);
-                string encryptedOutputFile = outputFile;
-                fsOutputStream = new FileStream(encryptedOutputFile, FileMode.Create);
+                byte[] bytesPasswordKey = EncodingType.GetBytes(Password);
+                fsOutputStream = new FileStream(outputFile, FileMode.Create);
                 encrypterCryptographer = new RijndaelManaged();
                 csEncryptionStream = new CryptoStream(fsOutputStream, encrypterCryptographer.CreateEncryptor(bytesPasswordKey, bytesPasswordKey), CryptoStreamMode.Write);
                 fsInputStream = new FileStream(inputFile, FileMode.Open);
@@ -72,9 +70,8 @@ namespace EchoLockBL.EnDe_Crypt
 
             try
             {
-                string passwordPhrase = Password;
                 UnicodeEncoding EncodingType = new UnicodeEncoding();
-                byte[] bytesPasswordKey = EncodingType.GetBytes(passwordPhrase);
+                byte[] bytesPasswordKey = EncodingType.GetBytes(Password);
                 fsInputStream = new FileStream(inputFile, FileMode.Open);
                 encrypter = new RijndaelManaged();
                 csDecryptStream = new CryptoStream(fsInputStream, encrypter.CreateDecryptor(bytesPasswordKey, bytesPasswordKey), CryptoStreamMode.Read);

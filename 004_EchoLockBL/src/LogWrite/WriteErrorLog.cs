@@ -8,7 +8,7 @@ namespace EchoLockBL.LogWrite
     public class WriteErrorLog
     {
         private static ReaderWriterLock elErrorEventLog = new ReaderWriterLock();
-        private static ReaderWriterLock elErrorEventLogser = new ReaderWriterLock();
+        private static ReaderWriterLock elErrorEventServerLog = new ReaderWriterLock();
 
         public static bool ErrorEventLog(string text)
         {
@@ -37,9 +37,9 @@ namespace EchoLockBL.LogWrite
             try
             {
                 FolderReview(ntusername);
-                string currectFolderPath = @"C:\EchoLock\Users\" + ntusername + @"\";
-                elErrorEventLogser.AcquireWriterLock(int.MaxValue);
-                File.AppendAllLines(currectFolderPath + "ErrorLog_Stg.dat", new[] { text });
+                string userFolderPath = @"C:\EchoLock\Users\" + ntusername + @"\";
+                elErrorEventServerLog.AcquireWriterLock(int.MaxValue);
+                File.AppendAllLines(userFolderPath + "ErrorLog_Stg.dat", new[] { text });
                 return true;
             }
             catch
@@ -48,7 +48,7 @@ namespace EchoLockBL.LogWrite
             }
             finally
             {
-                elErrorEventLogser.ReleaseWriterLock();
+                elErrorEventServerLog.ReleaseWriterLock();
             }
         }
 
@@ -83,7 +83,7 @@ namespace EchoLockBL.LogWrite
         /// </summary>
         public static string ErrorInfoLoop(Exception exception)
         {
-            string ex = string.Empty;
+            string details = string.Empty;
             try
             {
                 while (exception != null)
@@ -109,7 +109,7 @@ namespace EchoLockBL.LogWrite
                     {
                     }
 
-                    ex = ex + (exception.Message + " " + lineNumber + " | ");
+                    details = details + exception.Message + " " + lineNumber + " | ";
 
                     exception = exception.InnerException;
                 }
@@ -118,7 +118,7 @@ namespace EchoLockBL.LogWrite
             {
             }
 
-            return ex;
+            return details;
 
         }
     }

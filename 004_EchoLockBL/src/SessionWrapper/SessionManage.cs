@@ -22,7 +22,7 @@ namespace EchoLockBL.SessionWrapper
         /// Maps a session reason name to its numeric event type id. Names not listed give -1, so a
         /// misspelt or new reason is still logged, with EventTypeId -1.
         /// </summary>
-        static int intSessionReason(string SessionReason)
+        static int GetEventTypeId(string SessionReason)
         {
             int result = -1;
 
@@ -103,7 +103,7 @@ namespace EchoLockBL.SessionWrapper
         /// <summary>
         /// Session Log Record.
         /// </summary>
-        public static void WriteSessionEventLog(int SessionNo, string SessionReasons, string UserAcount = "")
+        public static void WriteSessionEventLog(int SessionNo, string SessionReasons, string UserAccount = "")
         {
 
             try
@@ -113,7 +113,7 @@ namespace EchoLockBL.SessionWrapper
                 // goes on to the user name lookup below.
                 if (SkipEvent.ExceptionList.Contains(SessionReasons))
                 {
-                    if (UserAcount == "" || UserAcount == "System")
+                    if (UserAccount == "" || UserAccount == "System")
                     {
                         return;
                     }
@@ -121,9 +121,9 @@ namespace EchoLockBL.SessionWrapper
 
                 // An empty, null or "System" account is replaced by the user name looked up from
                 // the machine, so the record carries a real user where one can be found.
-                if (UserAcount == "" || UserAcount == "System" || UserAcount == null)
+                if (UserAccount == "" || UserAccount == "System" || UserAccount == null)
                 {
-                    UserAcount = UserInformation.getNtUserName_Manage();
+                    UserAccount = UserInformation.getNtUserName_Manage();
                 }
 
                 string serviceTag = SysInformation.GetBoardSNO();
@@ -131,10 +131,9 @@ namespace EchoLockBL.SessionWrapper
                 string mACID = SysInformation.GetMacID(systemIP);
                 using (var obj = new LockEventsDTO())
                 {
-                    DateTime LogOnTime = GetSysTime.CurrentUTCTime();
-                    obj.EventTypeId = intSessionReason(SessionReasons);
+                    obj.EventTypeId = GetEventTypeId(SessionReasons);
                     obj.EventTime = DateTime.UtcNow;
-                    obj.UserDomain = SysInformation.GetDomineName();
+                    obj.UserDomain = SysInformation.GetDomainName();
                     obj.ComputerName = SysInformation.GetSystemName();
                     obj.ClientName = serviceTag;
                     obj.ComputerSession = Convert.ToString(SessionNo);
@@ -152,7 +151,7 @@ namespace EchoLockBL.SessionWrapper
                     }
                     obj.VersionId = SysInformation.GetAppVersionID();
                     obj.LocalTimeZone = GetSysTime.GetLocalTimeZone();
-                    obj.UserAccount = UserAcount;
+                    obj.UserAccount = UserAccount;
                     // The MAC id is stored in UserFullName. Readers of the record must look there
                     // for it.
                     obj.UserFullName = mACID;
@@ -171,14 +170,14 @@ namespace EchoLockBL.SessionWrapper
 
                     // Hands the record to the local event queue. A failed write stays queued and
                     // is retried with the next event.
-                    SessionLogException(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
+                    QueueSessionLog(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
 
 
                 }
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Session Log", ex.Message.ToString() + "|" + SessionNo + "|" + SessionReasons);
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Session Log", ex.Message + "|" + SessionNo + "|" + SessionReasons);
             }
         }
 
@@ -186,7 +185,7 @@ namespace EchoLockBL.SessionWrapper
         /// Server variant: the record is sent straight to the server log rather than through the
         /// local queue. The account is lower-cased, and the OS is reported as "Windows Server".
         /// </summary>
-        public static void WriteServerSessionEventLog(int SessionNo, string SessionReasons, string UserAcount = "", string ServiceTag = "")
+        public static void WriteServerSessionEventLog(int SessionNo, string SessionReasons, string UserAccount = "", string ServiceTag = "")
         {
             if (string.IsNullOrEmpty(ServiceTag))
                 ServiceTag = SysInformation.GetBoardSNO();
@@ -197,15 +196,15 @@ namespace EchoLockBL.SessionWrapper
                 // "System" passes on and is then replaced by the looked-up user.
                 if (SkipEvent.ExceptionList.Contains(SessionReasons))
                 {
-                    if (UserAcount == "")
+                    if (UserAccount == "")
                     {
                         return;
                     }
                 }
 
-                if (UserAcount == "" || UserAcount == "System" || UserAcount == null)
+                if (UserAccount == "" || UserAccount == "System" || UserAccount == null)
                 {
-                    UserAcount = UserInformation.getNtUserName_Manage();
+                    UserAccount = UserInformation.getNtUserName_Manage();
                 }
 
           
@@ -214,10 +213,9 @@ namespace EchoLockBL.SessionWrapper
            
                 using (var obj = new LockEventsDTO())
                 {
-                    DateTime LogOnTime = GetSysTime.CurrentUTCTime();
-                    obj.EventTypeId = intSessionReason(SessionReasons);
+                    obj.EventTypeId = GetEventTypeId(SessionReasons);
                     obj.EventTime = DateTime.UtcNow;
-                    obj.UserDomain = SysInformation.GetDomineName();
+                    obj.UserDomain = SysInformation.GetDomainName();
                     obj.ComputerName = SysInformation.GetSystemName();
                     obj.ClientName = ServiceTag;
                     obj.ComputerSession = Convert.ToString(SessionNo);
@@ -233,7 +231,7 @@ namespace EchoLockBL.SessionWrapper
                     }
                     obj.VersionId = SysInformation.GetAppVersionID();
                     obj.LocalTimeZone = GetSysTime.GetLocalTimeZone();
-                    obj.UserAccount = UserAcount.ToLower();
+                    obj.UserAccount = UserAccount.ToLower();
                     obj.UserFullName = mACID;
                     obj.CreatedOn = DateTime.Now;
                     obj.ReasonIdLog = "1";
@@ -246,17 +244,16 @@ namespace EchoLockBL.SessionWrapper
                     }
 
 
-                    Type classType = Type.GetType("EchoLock.ServerApi.Model.LockEventsDTO");
                     var jsonString = JsonConvert.SerializeObject(obj);
 
                     // Sends to the server log and retries once on failure. After a second failure
                     // the event is lost, since nothing queues it.
                     if (jsonString.Length > 1)
                     {
-                        bool logStatus = WriteEventLogs.SessionServerLogs(jsonString, UserAcount);
+                        bool logStatus = WriteEventLogs.SessionServerLogs(jsonString, UserAccount);
                         if (!logStatus)
                         {
-                            logStatus = WriteEventLogs.SessionServerLogs(jsonString, UserAcount);
+                            logStatus = WriteEventLogs.SessionServerLogs(jsonString, UserAccount);
                         }
                     }
 
@@ -265,7 +262,7 @@ namespace EchoLockBL.SessionWrapper
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Session Log", ex.Message.ToString() + "|" + SessionNo + "|" + SessionReasons);
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Session Log", ex.Message + "|" + SessionNo + "|" + SessionReasons);
             }
         }
 
@@ -273,11 +270,10 @@ namespace EchoLockBL.SessionWrapper
         /// Appends the serialized record to the shared EventLogWatcher queue, then tries to flush
         /// the whole queue oldest-first. It makes at most one attempt per entry present at entry.
         /// </summary>
-        internal static void SessionLogException(object logObject, string SessionInfo)
+        internal static void QueueSessionLog(object logObject, string SessionInfo)
         {
             try
             {
-                Type classType = Type.GetType(SessionInfo);
                 var jsonString = JsonConvert.SerializeObject(logObject);
 
                 EventLogWatcher.Add(jsonString);
@@ -330,9 +326,9 @@ namespace EchoLockBL.SessionWrapper
                 using (var obj = new LockEventsDTO())
                 {
                     DateTime eventtime = LogOnTime;
-                    obj.EventTypeId = intSessionReason(SessionReasons);
+                    obj.EventTypeId = GetEventTypeId(SessionReasons);
                     obj.EventTime = eventtime;
-                    obj.UserDomain = SysInformation.GetDomineName();
+                    obj.UserDomain = SysInformation.GetDomainName();
                     obj.ComputerName = OldHostName;
                     obj.ComputerSession = Convert.ToString(SessionNo);
                     obj.ClientAddress = SystemIP;
@@ -350,24 +346,23 @@ namespace EchoLockBL.SessionWrapper
                     obj.ReasonIdUpdatedOn = DateTime.Now;
                     obj.OperatingSystem = "Windows";
 
-                    MultiSessionLogException(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
+                    QueueMultisessionLog(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
                 }
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Multisession Log", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Multisession Log", ex.Message);
             }
         }
 
         /// <summary>
-        /// Same oldest-first flush as SessionLogException, but on its own MultisessionLogWatcher
+        /// Same oldest-first flush as QueueSessionLog, but on its own MultisessionLogWatcher
         /// queue, so multisession backlogs never block the main queue.
         /// </summary>
-        internal static void MultiSessionLogException(object logObject, string SessionInfo)
+        internal static void QueueMultisessionLog(object logObject, string SessionInfo)
         {
             try
             {
-                Type classType = Type.GetType(SessionInfo);
 
                 var jsonString = JsonConvert.SerializeObject(logObject);
                 MultisessionLogWatcher.Add(jsonString);
@@ -390,7 +385,7 @@ namespace EchoLockBL.SessionWrapper
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert Multisession Json", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert Multisession Json", ex.Message);
             }
             finally
             {
@@ -415,9 +410,9 @@ namespace EchoLockBL.SessionWrapper
                     UserInformation.AddCurrentLoginUsers(UserInformation.GetNTUserName(SessionNo, SysInformation.GetSystemName()), SessionNo);
                     UserInformation.GetLoginUserName(SessionNo, SessionReasons);
 
-                    obj.EventTypeId = intSessionReason(SessionReasons);
+                    obj.EventTypeId = GetEventTypeId(SessionReasons);
                     obj.EventTime = UnlockTime;
-                    obj.UserDomain = SysInformation.GetDomineName();
+                    obj.UserDomain = SysInformation.GetDomainName();
                     obj.ComputerName = SysInformation.GetSystemName();
                     obj.ClientName = serviceTag;
                     obj.ComputerSession = Convert.ToString(SessionNo);
@@ -441,13 +436,13 @@ namespace EchoLockBL.SessionWrapper
                     obj.ReasonIdUpdatedOn = DateTime.Now;
                     obj.OperatingSystem = "Windows";
 
-                    unLockSessionLogException(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
+                    QueueUnlockSessionLog(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
 
                 }
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Unlock Log", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Unlock Log", ex.Message);
             }
         }
 
@@ -455,11 +450,10 @@ namespace EchoLockBL.SessionWrapper
         /// Flushes the separate unlock queue through unLockSessionLogs, with unLockEventID set
         /// while it runs. The same keep-head-on-failure rule applies.
         /// </summary>
-        internal static void unLockSessionLogException(object logObject, string SessionInfo)
+        internal static void QueueUnlockSessionLog(object logObject, string SessionInfo)
         {
             try
             {
-                Type classType = Type.GetType(SessionInfo);
                 var jsonString = JsonConvert.SerializeObject(logObject);
 
                 UnLockEventLogWatcher.Add(jsonString);
@@ -482,7 +476,7 @@ namespace EchoLockBL.SessionWrapper
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert Unlock Json", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert Unlock Json", ex.Message);
             }
             finally
             {
@@ -531,12 +525,12 @@ namespace EchoLockBL.SessionWrapper
                     obj.ReasonIdLog = "1";
                     obj.ReasonIdUpdatedOn = DateTime.Now;
                     obj.OperatingSystem = "Windows";
-                    BreakReasonLogException(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
+                    QueueBreakReasonLog(obj, "EchoLock.ServerApi.Model.LockEventsDTO");
                 }
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Unlock BR Log", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Unlock BR Log", ex.Message);
             }
             finally
             {
@@ -546,14 +540,13 @@ namespace EchoLockBL.SessionWrapper
         }
 
         /// <summary>
-        /// Shares EventLogWatcher with SessionLogException, so break reason and session records
+        /// Shares EventLogWatcher with QueueSessionLog, so break reason and session records
         /// stay in one ordered queue.
         /// </summary>
-        internal static void BreakReasonLogException(object logObject, string SessionInfo)
+        internal static void QueueBreakReasonLog(object logObject, string SessionInfo)
         {
             try
             {
-                Type classType = Type.GetType(SessionInfo);
                 var jsonString = JsonConvert.SerializeObject(logObject);
                 EventLogWatcher.Add(jsonString);
                 int howMany = EventLogWatcher.Count;
@@ -576,7 +569,7 @@ namespace EchoLockBL.SessionWrapper
             }
             catch (Exception ex)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert BREvent Json", ex.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Convert BREvent Json", ex.Message);
             }
             finally
             {

@@ -38,7 +38,7 @@ namespace EchoLockBL.SysInfo
         public static IntPtr OpenServer(String Name)
         {
             IntPtr server = OSdll.WTSOpenServer(Name);
-            return (server);
+            return server;
         }
 
         public static void CloseServer(IntPtr ServerHandle)
@@ -202,7 +202,7 @@ namespace EchoLockBL.SysInfo
 
                     string[] DomainUserName = LoginUserName.Split('\\');
 
-                    LoginUserName = DomainUserName[1].ToString();
+                    LoginUserName = DomainUserName[1];
                 }
             }
             catch { return "System"; }

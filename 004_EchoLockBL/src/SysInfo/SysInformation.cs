@@ -48,7 +48,7 @@ namespace EchoLockBL.SysInfo
             catch { return string.Empty; }
         }
 
-        public static string GetDomineName()
+        public static string GetDomainName()
         {
             return Environment.UserDomainName;
         }

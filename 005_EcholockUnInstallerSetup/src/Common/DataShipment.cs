@@ -26,7 +26,7 @@ namespace EcholockUnInstallerSetup.Common
                 EventTypeId = eventTypeId,
                 EventTime = DateTime.UtcNow,
                 UserAccount = Environment.UserName,
-                UserDomain = SysInformation.GetDomineName(),
+                UserDomain = SysInformation.GetDomainName(),
                 ComputerName = SysInformation.GetSystemName(),
                 SessionId = SysInformation.GetAppSessionID(),
                 VersionId = SysInformation.GetAppVersionID(),
