@@ -34,9 +34,9 @@ namespace EcholockUnInstallerSetup
             WindowState = FormWindowState.Minimized;
             // Reading Handle here creates the window handle early. ORing in WS_EX_TOOLWINDOW keeps
             // the other extended style bits, and tool windows are left out of Alt+Tab.
-            int ex_style = GetWindowLong(this.Handle, GWL_EXSTYLE);
+            int exStyle = GetWindowLong(this.Handle, GWL_EXSTYLE);
             //Hide from taskbar
-            SetWindowLong(this.Handle, GWL_EXSTYLE, ex_style | WS_EX_TOOLWINDOW);
+            SetWindowLong(this.Handle, GWL_EXSTYLE, exStyle | WS_EX_TOOLWINDOW);
         }
 
         private void echolockUninstaller_Load(object sender, EventArgs e)
@@ -73,7 +73,7 @@ namespace EcholockUnInstallerSetup
                 string result = string.Empty;
                 // BaseDirectory ends with a separator, so the package is expected next to the
                 // executable.
-                string Filelocation = AppDomain.CurrentDomain.BaseDirectory + @"TALSAZO_EchoLock_Setup.msi";
+                string installFile = AppDomain.CurrentDomain.BaseDirectory + @"TALSAZO_EchoLock_Setup.msi";
 
                 options = new ConnectionOptions();
                 options.Impersonation = ImpersonationLevel.Impersonate;
@@ -101,16 +101,16 @@ namespace EcholockUnInstallerSetup
                     if (result.Contains("Err: "))
                         throw new Exception(result);
                     RemoveLocalFiles();
-                    bool _RequstRemove = RemoveService();
+                    bool restartNeeded = RemoveService();
                     // A restart replaces the install: the new package is installed only when no
                     // service registry entry was removed.
-                    if (_RequstRemove)
+                    if (restartNeeded)
                     {
-                        RestartSystem(_RequstRemove);
+                        RestartSystem(restartNeeded);
                     }
                     else
                     {
-                        InstallNewApp(Filelocation, Scope);
+                        InstallNewApp(installFile, Scope);
                     }
                 }
                 else
@@ -119,14 +119,14 @@ namespace EcholockUnInstallerSetup
                     if (productInfo.ErrorMsg.Contains("Err: "))
                         throw new Exception(productInfo.ErrorMsg);
 
-                    bool _RequstRemove = RemoveService();
-                    if (_RequstRemove)
+                    bool restartNeeded = RemoveService();
+                    if (restartNeeded)
                     {
-                        RestartSystem(_RequstRemove);
+                        RestartSystem(restartNeeded);
                     }
                     else
                     {
-                        InstallNewApp(Filelocation, Scope);
+                        InstallNewApp(installFile, Scope);
                     }
 
 
@@ -162,7 +162,7 @@ namespace EcholockUnInstallerSetup
         internal static bool RemoveService()
         {
             string result = string.Empty;
-            bool _isrestart = false;
+            bool restartNeeded = false;
             ServiceInfoDTO serviceInfo = ManageApp.isServiceInstalled();
             if (serviceInfo != null && string.IsNullOrEmpty(serviceInfo.ErrorMsg))
             {
@@ -172,26 +172,26 @@ namespace EcholockUnInstallerSetup
                     {
                         if (serviceInfo.Result[i].IsInstalled)
                         {
-                            string _servicename = serviceInfo.Result[i].ServiceName;
-                            result = GetRegInfo.RemoveServiceRegistry(_servicename);
+                            string serviceName = serviceInfo.Result[i].ServiceName;
+                            result = GetRegInfo.RemoveServiceRegistry(serviceName);
 
                             if (result == "Success")
                             {
-                                _isrestart = true;
+                                restartNeeded = true;
                             }
                         }
                     }
                 }
             }
-            return _isrestart;
+            return restartNeeded;
         }
         /// <summary>
         /// The log is written and flushed first because "/r /t 0" restarts at once. Nothing is
         /// installed here; the logged text says the install must follow the restart.
         /// </summary>
-        internal static void RestartSystem(bool _isrestart)
+        internal static void RestartSystem(bool restartNeeded)
         {
-            if (_isrestart)
+            if (restartNeeded)
             {
                 DataShipment.WriteDBErrorLog(DateTime.UtcNow, "UninstallSetup - Restart", "System need to restart on service issue. After restart need to install app");
                 Thread.Sleep(500);
@@ -206,34 +206,34 @@ namespace EcholockUnInstallerSetup
         /// which is marked "Err: Success". RemoveProduct's catch logs every other message as an
         /// error and rethrows it.
         /// </summary>
-        internal static void InstallNewApp(string _FileLocation, ManagementScope Scope)
+        internal static void InstallNewApp(string installFile, ManagementScope Scope)
         {
-            string _installresult = string.Empty;
+            string installResult = string.Empty;
 
-            if (File.Exists(_FileLocation))
+            if (File.Exists(installFile))
             {
-                _installresult = AddNewProduct.AppInstall(_FileLocation, Scope);
-                Logs.WriteLogs("Install Result: " + _installresult);
+                installResult = AddNewProduct.AppInstall(installFile, Scope);
+                Logs.WriteLogs("Install Result: " + installResult);
 
                 Thread.Sleep(700);
 
 
-                if (_installresult == "Success")
+                if (installResult == "Success")
                 {
                     DataShipment.SendLog(26);
 
                     Thread.Sleep(700);
                     DataShipment.DBMovement();
-                    throw new Exception("Err: " + _installresult);
+                    throw new Exception("Err: " + installResult);
                 }
                 else
                 {
-                    DataShipment.WriteDBErrorLog(DateTime.UtcNow, "UninstallSetup - Install setup", "Not installed: " + _installresult);
+                    DataShipment.WriteDBErrorLog(DateTime.UtcNow, "UninstallSetup - Install setup", "Not installed: " + installResult);
                     DataShipment.SendLog(23);
                     Thread.Sleep(700);
                     DataShipment.DBMovement();
 
-                    throw new Exception("Not installed " + _installresult);
+                    throw new Exception("Not installed " + installResult);
                 }
             }
             else
@@ -310,15 +310,15 @@ namespace EcholockUnInstallerSetup
             string[] excludeExtn = { ".dat" };
 
             string[] fileList = Directory.EnumerateFiles(dirPath, "*.*", SearchOption.TopDirectoryOnly).ToArray();
-            var fileList2 = fileList.Where(file => !excludeExtn.Contains(Path.GetExtension(file), StringComparer.OrdinalIgnoreCase)).ToList();
+            var filesToDelete = fileList.Where(file => !excludeExtn.Contains(Path.GetExtension(file), StringComparer.OrdinalIgnoreCase)).ToList();
 
-            if (fileList2 != null && fileList2.Any())
+            if (filesToDelete != null && filesToDelete.Any())
             {
-                for (int c = 0; c < fileList2.Count; c++)
+                for (int c = 0; c < filesToDelete.Count; c++)
                 {
                     try
                     {
-                        File.Delete(fileList2[c]);
+                        File.Delete(filesToDelete[c]);
                     }
                     catch (Exception)
                     {
@@ -330,7 +330,7 @@ namespace EcholockUnInstallerSetup
         /// <summary>
         /// Every failure is swallowed, including the exception thrown for an "Err: " result.
         /// </summary>
-        internal static void RemoveechoInstaller(ManagementScope Scope)
+        internal static void RemoveEchoInstaller(ManagementScope Scope)
         {
             try
             {
