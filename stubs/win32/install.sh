@@ -5,7 +5,7 @@
 set -eu
 here=$(cd "$(dirname "$0")" && pwd)
 [ "$here/libwin32stub.so" -nt "$here/win32.c" ] || gcc -shared -fPIC -O2 -o "$here/libwin32stub.so" "$here/win32.c"
-ours=$(cd "$here/../.." && ls 0*/*.csproj | xargs -n1 basename | sed 's/\.csproj$//')
+ours=$(cd "$here/../.." && ls */*.csproj | xargs -n1 basename | sed 's/\.csproj$//')
 for dir in "$@"; do
   dir=$(cd "$dir" && pwd)
   cp "$here/libwin32stub.so" "$dir/"
