@@ -20,11 +20,11 @@ namespace EchoLockMultiLogin
         /// null, so every reader checks for null first.
         /// </summary>
         public static List<LockEventsDTO> _multiLogin = new List<LockEventsDTO>();
-        private static readonly ITerminalServicesManager reviewSession = new TerminalServicesManager();
+        private static readonly ITerminalServicesManager terminalServices = new TerminalServicesManager();
         /// <summary>
         /// Win32 index of the extended window style, used with WS_EX_TOOLWINDOW in HideForm.
         /// </summary>
-        private const int GWL_EXSTYLE = (-20);
+        private const int GWL_EXSTYLE = -20;
         private const int WS_EX_TOOLWINDOW = 0x00000080;
         private const int WS_EX_APPWINDOW = 0x00040000;
         internal static bool _BreakTimePopup = false;
@@ -46,7 +46,7 @@ namespace EchoLockMultiLogin
         private Label label2;
         private Panel Bg_Panel;
         private Button btn_Cancel;
-        string st = string.Empty;
+        string lastMessageResult = string.Empty;
         private Panel panel1;
         private Panel panel2;
         private Label label3;
@@ -67,7 +67,6 @@ namespace EchoLockMultiLogin
         {
             try
             {
-                pcType = "";
                 pcType = SysInformation.ReviewPCLap();
                 if (pcType == "Desktop")
                 {
@@ -122,7 +121,7 @@ namespace EchoLockMultiLogin
             }
             catch (Exception ex)
             {
-                errCallWinDesktop("Load LogOn", ex.Message.ToString());
+                errCallWinDesktop("Load LogOn", ex.Message);
             }
 
         }
@@ -191,7 +190,7 @@ namespace EchoLockMultiLogin
             }
             catch (Exception err)
             {
-                MessageBox.Show(err.Message.ToString());
+                MessageBox.Show(err.Message);
             }
         }
 
@@ -216,11 +215,11 @@ namespace EchoLockMultiLogin
                         {
                             // This matches the name case-insensitively against
                             // Environment.MachineName, which equals pcName set during load.
-                            if (_multiLogin[i].ComputerName.ToString().ToLower() != Environment.MachineName.ToLower())
+                            if (_multiLogin[i].ComputerName.ToLower() != Environment.MachineName.ToLower())
                             {
-                                closePC = _multiLogin[i].ComputerName.ToString();
-                                closeSessionID = _multiLogin[i].ComputerSession.ToString();
-                                RemoteHostIP = _multiLogin[i].ClientAddress.ToString();
+                                closePC = _multiLogin[i].ComputerName;
+                                closeSessionID = _multiLogin[i].ComputerSession;
+                                RemoteHostIP = _multiLogin[i].ClientAddress;
 
                                 // The time is taken before the attempt, so both log entries carry
                                 // the same time.
@@ -257,7 +256,7 @@ namespace EchoLockMultiLogin
             }
             catch (Exception err)
             {
-                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Multisession Logoff", err.Message.ToString());
+                ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "Multisession Logoff", err.Message);
             }
             finally
             {
@@ -278,7 +277,7 @@ namespace EchoLockMultiLogin
         /// </summary>
         internal int ValidateMultiLogon()
         {
-            int Cnt = 0;
+            int count = 0;
             try
             {
                 // Clears the list first so a repeated call does not append to the old entries.
@@ -292,13 +291,13 @@ namespace EchoLockMultiLogin
 
                         for (int i = 0; i < loggedinPC; i++)
                         {
-                            if (_multiLogin[i].ComputerName.ToString().ToLower() != pcName.ToLower())
+                            if (_multiLogin[i].ComputerName.ToLower() != pcName.ToLower())
                             {
-                                lst_SystemDetails.Items.Add(_multiLogin[i].ComputerName.ToString());
+                                lst_SystemDetails.Items.Add(_multiLogin[i].ComputerName);
                             }
                         }
-                        Cnt = lst_SystemDetails.Items.Count;
-                        return Cnt;
+                        count = lst_SystemDetails.Items.Count;
+                        return count;
                     }
                     else
                     {
@@ -313,8 +312,8 @@ namespace EchoLockMultiLogin
             }
             catch
             {
-                // Cnt is assigned only right before the normal return, so this path yields 0.
-                return Cnt;
+                // count is assigned only right before the normal return, so this path yields 0.
+                return count;
             }
         }
 
@@ -337,7 +336,7 @@ namespace EchoLockMultiLogin
                 catch (Exception err)
                 {
                     Process.Start("C:\\WINDOWS\\SYSTEM32\\USERINIT.EXE");
-                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "View Desktop", err.Message.ToString());
+                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "View Desktop", err.Message);
                 }
             }
             finally
@@ -363,7 +362,7 @@ namespace EchoLockMultiLogin
                 catch (Exception err)
                 {
                     Process.Start("C:\\WINDOWS\\SYSTEM32\\USERINIT.EXE");
-                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "View Desktop", err.Message.ToString());
+                    ManageErrorLog.WriteErrorLog(GetSysTime.CurrentUTCTime(), "View Desktop", err.Message);
                 }
             }
             finally
@@ -504,22 +503,20 @@ namespace EchoLockMultiLogin
         }
 
         //get User multi sessions
-        public static bool MultiSessionReview(string msUserName, string domain, string tokenKey)
+        public static bool MultiSessionReview(string userName, string domain, string tokenKey)
         {
-            string errmsg = "";
             try
             {
                 // Clears the shared list before it is replaced, so a failed call leaves it empty
                 // rather than stale.
                 _multiLogin.Clear();
-                _multiLogin = ServerApiCalls.GetActiveSession(msUserName, domain, tokenKey);
+                _multiLogin = ServerApiCalls.GetActiveSession(userName, domain, tokenKey);
                 return true;
             }
             catch (Exception err)
             {
-                errmsg = err.Message.ToString();
                 // The caller logs this message.
-                DBConnection.mlErrLog = errmsg;
+                DBConnection.mlErrLog = err.Message;
                 return false;
             }
         }
@@ -532,53 +529,50 @@ namespace EchoLockMultiLogin
                 // Reset so the caller never logs a message from an earlier attempt.
                 errLogoffSession = "";
                 //Get the terminal server
-                string server = pcNameKill;
 
                 // A non-numeric id throws and is reported as failure with its message in
                 // errLogoffSession.
                 int sessionId = int.Parse(SessionIDKill);
 
                 // The using block disposes the server connection even when the logoff throws.
-                using (var servers = GetServerFromName(server))
+                using (var server = GetServerFromName(pcNameKill))
                 {
-                    servers.Open();
+                    server.Open();
                     //Get session and log it off for given session ID
-                    var session = servers.GetSession(sessionId);
+                    var session = server.GetSession(sessionId);
                     session.Logoff();
                     return true;
                 }
             }
             catch (Exception err)
             {
-                errLogoffSession = err.Message.ToString();
+                errLogoffSession = err.Message;
                 return false;
             }
         }
 
         internal string SendMsg(string PcName, string sessionIDs, string msg)
         {
-            int timem = int.Parse("0");
             //send message
             int sessionId = int.Parse(sessionIDs);
-            using (var servers = GetServerFromName(PcName))
+            using (var server = GetServerFromName(PcName))
             {
-                servers.Open();
+                server.Open();
                 //Get session and send a message for given session ID
-                var session = servers.GetSession(sessionId);
-                RemoteMessageBoxIcon icon = (RemoteMessageBoxIcon)Enum.Parse(typeof(RemoteMessageBoxIcon), "Asterisk", true);
-                // Parsing the numeric string "0" yields the enum member with value 0.
-                RemoteMessageBoxButtons buttons = (RemoteMessageBoxButtons)Enum.Parse(typeof(RemoteMessageBoxButtons), "0", true);
+                var session = server.GetSession(sessionId);
+                RemoteMessageBoxIcon icon = RemoteMessageBoxIcon.Asterisk;
+                RemoteMessageBoxButtons buttons = RemoteMessageBoxButtons.Ok;
 
                 RemoteMessageBoxResult result = session.MessageBox(msg, "EchoLock",
                             buttons,
                                         icon,
                             RemoteMessageBoxDefaultButton.Button1,
                                         RemoteMessageBoxOptions.None,
-                                        TimeSpan.FromSeconds(timem), true);
+                                        TimeSpan.Zero, true);
 
-                // The result is also kept in the field st.
-                st = result.ToString();
-                return st;
+                // The result is also kept in the field lastMessageResult.
+                lastMessageResult = result.ToString();
+                return lastMessageResult;
             }
         }
 
@@ -587,8 +581,8 @@ namespace EchoLockMultiLogin
             // The name "local", in any case, selects the local server. Every other name, including
             // this machine's own name, goes through the remote path.
             return serverName.Equals("local", StringComparison.InvariantCultureIgnoreCase) ?
-                                reviewSession.GetLocalServer() :
-                                  reviewSession.GetRemoteServer(serverName);
+                                terminalServices.GetLocalServer() :
+                                  terminalServices.GetRemoteServer(serverName);
         }
     }
 }
