@@ -76,30 +76,30 @@ namespace ELBL.DB
                 HttpResponseMessage result = response.Result;
                 if (result.IsSuccessStatusCode)
                 {
-                    string responsePushTxt = result.Content.ReadAsStringAsync().Result;
-                    if (!String.IsNullOrEmpty(responsePushTxt))
+                    string responseText = result.Content.ReadAsStringAsync().Result;
+                    if (!String.IsNullOrEmpty(responseText))
                     {
-                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responsePushTxt);
+                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responseText);
                     }
                 }
                 else
                 {
-                    string hrrErrorInfo = string.Empty;
+                    string errorInfo = string.Empty;
                     try
                     {
                         // RequestMessage is read here; if it throws, the exception text is logged
                         // instead.
-                        hrrErrorInfo = "PostAsync: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
+                        errorInfo = "PostAsync: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
                             result.RequestMessage.ToString();
                     }
                     catch (Exception ex)
                     {
-                        hrrErrorInfo = Logs.ErrorInfoLoop(ex);
+                        errorInfo = Logs.ErrorInfoLoop(ex);
                     }
                     // Failed status codes are only logged, never thrown, and only when IsWriteLog
                     // is true.
                     if (IsLocalLog)
-                        Logs.LogTest(hrrErrorInfo + " " + DateTime.Now);
+                        Logs.LogTest(errorInfo + " " + DateTime.Now);
                 }
             }
             return responseModel;
@@ -126,26 +126,26 @@ namespace ELBL.DB
                 HttpResponseMessage result = response.Result;
                 if (result.IsSuccessStatusCode)
                 {
-                    string responsePushTxt = result.Content.ReadAsStringAsync().Result;
-                    if (!String.IsNullOrEmpty(responsePushTxt))
+                    string responseText = result.Content.ReadAsStringAsync().Result;
+                    if (!String.IsNullOrEmpty(responseText))
                     {
-                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responsePushTxt);
+                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responseText);
                     }
                 }
                 else
                 {
-                    string hrrErrorInfo = string.Empty;
+                    string errorInfo = string.Empty;
                     try
                     {
-                        hrrErrorInfo = "PostAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
+                        errorInfo = "PostAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
                             result.RequestMessage.ToString();
                     }
                     catch (Exception ex)
                     {
-                        hrrErrorInfo = Logs.ErrorInfoLoop(ex);
+                        errorInfo = Logs.ErrorInfoLoop(ex);
                     }
                     if (IsLocalLog)
-                        Logs.LogTest(hrrErrorInfo + " " + DateTime.Now);
+                        Logs.LogTest(errorInfo + " " + DateTime.Now);
                 }
             }
             return responseModel;
@@ -172,26 +172,26 @@ namespace ELBL.DB
                 HttpResponseMessage result = response.Result;
                 if (result.IsSuccessStatusCode)
                 {
-                    string responsePushTxt = result.Content.ReadAsStringAsync().Result;
-                    if (!String.IsNullOrEmpty(responsePushTxt))
+                    string responseText = result.Content.ReadAsStringAsync().Result;
+                    if (!String.IsNullOrEmpty(responseText))
                     {
-                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responsePushTxt);
+                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responseText);
                     }
                 }
                 else
                 {
-                    string hrrErrorInfo = string.Empty;
+                    string errorInfo = string.Empty;
                     try
                     {
-                        hrrErrorInfo = "PostAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
+                        errorInfo = "PostAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
                             result.RequestMessage.ToString();
                     }
                     catch (Exception ex)
                     {
-                        hrrErrorInfo = Logs.ErrorInfoLoop(ex);
+                        errorInfo = Logs.ErrorInfoLoop(ex);
                     }
                     if (IsLocalLog)
-                        Logs.LogTest(hrrErrorInfo + " " + DateTime.Now);
+                        Logs.LogTest(errorInfo + " " + DateTime.Now);
                 }
             }
             return responseModel;
@@ -228,26 +228,26 @@ namespace ELBL.DB
                 HttpResponseMessage result = response.Result;
                 if (result.IsSuccessStatusCode)
                 {
-                    string responsePushTxt = result.Content.ReadAsStringAsync().Result;
-                    if (!String.IsNullOrEmpty(responsePushTxt))
+                    string responseText = result.Content.ReadAsStringAsync().Result;
+                    if (!String.IsNullOrEmpty(responseText))
                     {
-                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responsePushTxt);
+                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responseText);
                     }
                 }
                 else
                 {
-                    string hrrErrorInfo = string.Empty;
+                    string errorInfo = string.Empty;
                     try
                     {
-                        hrrErrorInfo = "GetAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
+                        errorInfo = "GetAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
                             result.RequestMessage.ToString();
                     }
                     catch (Exception ex)
                     {
-                        hrrErrorInfo = Logs.ErrorInfoLoop(ex);
+                        errorInfo = Logs.ErrorInfoLoop(ex);
                     }
                     if (IsLocalLog)
-                        Logs.LogTest(hrrErrorInfo + " " + DateTime.Now);
+                        Logs.LogTest(errorInfo + " " + DateTime.Now);
                 }
             }
             return responseModel;
@@ -272,26 +272,26 @@ namespace ELBL.DB
                 HttpResponseMessage result = response.Result;
                 if (result.IsSuccessStatusCode)
                 {
-                    string responsePushTxt = result.Content.ReadAsStringAsync().Result;
-                    if (!String.IsNullOrEmpty(responsePushTxt))
+                    string responseText = result.Content.ReadAsStringAsync().Result;
+                    if (!String.IsNullOrEmpty(responseText))
                     {
-                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responsePushTxt);
+                        responseModel = JsonConvert.DeserializeObject<ResponseModel>(responseText);
                     }
                 }
                 else
                 {
-                    string hrrErrorInfo = string.Empty;
+                    string errorInfo = string.Empty;
                     try
                     {
-                        hrrErrorInfo = "GetAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
+                        errorInfo = "GetAsyncToken: " + apiUrl + ": " + result.StatusCode.ToString() + "|" +
                             result.RequestMessage.ToString();
                     }
                     catch (Exception ex)
                     {
-                        hrrErrorInfo = Logs.ErrorInfoLoop(ex);
+                        errorInfo = Logs.ErrorInfoLoop(ex);
                     }
                     if (IsLocalLog)
-                        Logs.LogTest(hrrErrorInfo + " " + DateTime.Now);
+                        Logs.LogTest(errorInfo + " " + DateTime.Now);
                 }
             }
             return responseModel;
@@ -338,18 +338,18 @@ namespace ELBL.DB
         /// Sends a HEAD request with a 15-second timeout; only status 200 counts as valid, and any
         /// other status or an exception gives false.
         /// </summary>
-        public static Boolean IsValideURL(string URL)
+        public static Boolean IsValidURL(string URL)
         {
             try
             {
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
                     | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
-                HttpWebRequest Web_Request = (HttpWebRequest)WebRequest.Create(URL);
-                Web_Request.Timeout = 15000;
-                Web_Request.Method = "HEAD";
-                using (HttpWebResponse Web_Response = (HttpWebResponse)Web_Request.GetResponse())
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URL);
+                request.Timeout = 15000;
+                request.Method = "HEAD";
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    return Web_Response.StatusCode == HttpStatusCode.OK;
+                    return response.StatusCode == HttpStatusCode.OK;
                 }
             }
             catch (Exception)

@@ -51,13 +51,13 @@ namespace ELBL.DB
             // A new model is always returned; on failure only tokenError is set, and on success
             // with a null body every field stays at its default.
             TokenModel tokenModel = new TokenModel();
-            LoginModel logModel = new LoginModel();
+            LoginModel loginModel = new LoginModel();
             string ApiFun = "Authenticate/Token";
             try
             {
-                logModel.Username = UserAccount;
-                logModel.ClientId = "<client-id>";
-                logModel.Password = "<password>";
+                loginModel.Username = UserAccount;
+                loginModel.ClientId = "<client-id>";
+                loginModel.Password = "<password>";
 
                 // GetHttpRequest may return null, in which case nothing is sent and the empty
                 // model comes back.
@@ -67,18 +67,18 @@ namespace ELBL.DB
                     {
                         // ConfigureAwait(false) lets the blocking GetResult finish without needing
                         // the caller's synchronization context, such as a UI thread.
-                        var dd = client.PostAsJsonAsync(ApiFun, logModel).ConfigureAwait(false);
-                        var response = dd.GetAwaiter().GetResult();
+                        var postTask = client.PostAsJsonAsync(ApiFun, loginModel).ConfigureAwait(false);
+                        var response = postTask.GetAwaiter().GetResult();
                         if (response.IsSuccessStatusCode)
                         {
-                            var rtc = response.Content.ReadAsAsync<TokenModel>().Result;
-                            if (rtc != null)
+                            var received = response.Content.ReadAsAsync<TokenModel>().Result;
+                            if (received != null)
                             {
-                                tokenModel.token = rtc.token;
+                                tokenModel.token = received.token;
                                 // The expiry is moved 15 seconds earlier so a token is refreshed
                                 // before the server rejects it, e.g. 10:00:00 becomes 09:59:45.
-                                tokenModel.tokenExpire = rtc.tokenExpire.AddSeconds(-15);
-                                tokenModel.tokenID = rtc.tokenID;
+                                tokenModel.tokenExpire = received.tokenExpire.AddSeconds(-15);
+                                tokenModel.tokenID = received.tokenID;
                                 tokenModel.tokenError = String.Empty;
                             }
                         }
@@ -86,7 +86,7 @@ namespace ELBL.DB
                         {
                             // On a failed status the token fields stay empty, so callers must
                             // check tokenError.
-                            tokenModel.tokenError = response.ReasonPhrase.ToString();
+                            tokenModel.tokenError = response.ReasonPhrase;
                         }
                     }
                 }
@@ -123,8 +123,8 @@ namespace ELBL.DB
                 {
                     if (client != null)
                     {
-                        var dd = client.PostAsJsonAsync(ApiFun, reqTokenModel).ConfigureAwait(false);
-                        var response = dd.GetAwaiter().GetResult();
+                        var postTask = client.PostAsJsonAsync(ApiFun, reqTokenModel).ConfigureAwait(false);
+                        var response = postTask.GetAwaiter().GetResult();
                         if (response.IsSuccessStatusCode)
                         {
                             // This can replace the initial empty model with null when the body
