@@ -86,7 +86,7 @@ namespace ELPPasswordChange
 
             // The run checks happen before the form is set up. Any failure ends the process
             // through ExitForm.
-            Reviewexit();
+            ReviewExit();
             ShowForm(false);
 
             lbl_UserName.Content = Environment.UserName.ToLower() + "  ";
@@ -111,14 +111,14 @@ namespace ELPPasswordChange
         {
             try
             { 
-                ExpirDaysDTO objexp = DServices.IsPasswordExpired();
+                ExpirDaysDTO expiry = DServices.IsPasswordExpired();
                 
                 lbl_pwdExpire.Content = "Your password expires on " + DServices._expDate + " at " + DServices._expTime;
-                if (!string.IsNullOrEmpty(objexp.IsError))
+                if (!string.IsNullOrEmpty(expiry.IsError))
                 {
                     // The match is on this exact text, including its spelling, so the message
                     // produced by DServices must stay identical.
-                    if (objexp.IsError.Contains("Invalide domain: "))
+                    if (expiry.IsError.Contains("Invalide domain: "))
                     {
                         ExitForm();
                     }
@@ -136,7 +136,7 @@ namespace ELPPasswordChange
                 else
                 {
                     //*** Check Application Run Option
-                    if (objexp.IsVisible == true)
+                    if (expiry.IsVisible == true)
                     {
                         // Once the directory answers, polling stops so the form is not
                         // re-evaluated every 10 seconds while the user types.
@@ -145,7 +145,7 @@ namespace ELPPasswordChange
                         this.Visibility = Visibility.Visible;
                         ShowForm(true);
                         //***Review Coustomer Settings
-                        if (objexp.IsMandate)
+                        if (expiry.IsMandate)
                         {
                             if (_isAppReRun == false)
                             {
@@ -162,7 +162,7 @@ namespace ELPPasswordChange
                         }
                         else
                         {
-                            if (objexp.IsExit)
+                            if (expiry.IsExit)
                             { 
                                 //**Mandate with close Option
                                 LeaveFullScreenMode(true);
@@ -200,7 +200,7 @@ namespace ELPPasswordChange
                 string EgInfo = string.Empty;
                 txt_StatusInfo.Text = string.Empty;
                 txt_StatusInfo.Foreground = Brushes.Red;
-                if (!string.IsNullOrEmpty(txt_OldPassword.Password) && !string.IsNullOrEmpty(txt_NewPassword.Password.ToString()))
+                if (!string.IsNullOrEmpty(txt_OldPassword.Password) && !string.IsNullOrEmpty(txt_NewPassword.Password))
                 {
                     if (txt_NewPassword.Password.Length >= 14)
                     {
@@ -208,17 +208,17 @@ namespace ELPPasswordChange
                         {
                             if (!ReviewHintPassword(txt_NewPassword.Password))
                             {
-                                string info = CharacterReview(txt_NewPassword.Password.ToString());
+                                string info = CharacterReview(txt_NewPassword.Password);
 
                                 // The directory's own policy decides whether the change succeeds.
                                 // CharacterReview output is only added to the status message.
-                                string result = DServices.ChangePassword(txt_OldPassword.Password.ToString(), txt_NewPassword.Password.ToString());
+                                string result = DServices.ChangePassword(txt_OldPassword.Password, txt_NewPassword.Password);
                                 if (result == "Success")
                                 {
                                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => { txt_StatusInfo.Text = "Update Successfully..."; }));
                                     System.Windows.Forms.MessageBox.Show("Update Successfully...", "echolock", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.DefaultDesktopOnly);
-                                    Log.ErrorLogWrite("ELP-PC: Success", DServices._ExpiInfo);
-                                    Log.CreatAppRunLogFile();
+                                    Log.ErrorLogWrite("ELP-PC: Success", DServices._ExpiryInfo);
+                                    Log.CreateAppRunLogFile();
                                     // Pauses 2 seconds on the UI thread after the message box
                                     // closes, before the process ends.
                                     Thread.Sleep(2000);
@@ -234,8 +234,8 @@ namespace ELPPasswordChange
                                 {
                                     EgInfo = info;
                                 }
-                                string rslt = string.IsNullOrEmpty(info) ? ErrorMsg(result) : info + Environment.NewLine + ErrorMsg(result);
-                                txt_StatusInfo.Text = rslt;
+                                string statusText = string.IsNullOrEmpty(info) ? ErrorMsg(result) : info + Environment.NewLine + ErrorMsg(result);
+                                txt_StatusInfo.Text = statusText;
                             }
                             else
                             {
@@ -277,14 +277,14 @@ namespace ELPPasswordChange
         /// Rejects the example passwords shown in the hint window. The comparison is exact and
         /// case-sensitive.
         /// </summary>
-        private bool ReviewHintPassword(string Pswd)
+        private bool ReviewHintPassword(string password)
         {
             bool Result = false;
             try
             {
-                List<string> lst = new List<string>() { "Ex@mple$$Corp456", "TN_Chennai@#$987", "Sample_R!ver35789" };
+                List<string> examplePasswords = new List<string>() { "Ex@mple$$Corp456", "TN_Chennai@#$987", "Sample_R!ver35789" };
 
-                Result = lst.Any(x => x == Pswd);
+                Result = examplePasswords.Any(x => x == password);
                  
             }
             catch (Exception ex) { }
@@ -449,7 +449,7 @@ namespace ELPPasswordChange
         /// and no run-log file exists yet. Even then it quits if another process with the same name
         /// is already running for this user.
         /// </summary>
-        private void Reviewexit()
+        private void ReviewExit()
         {
             try
             {
@@ -461,7 +461,7 @@ namespace ELPPasswordChange
                     {
                         try
                         {
-                            if (p.ToString().ToUpper() == "PWD")
+                            if (p.ToUpper() == "PWD")
                             {
                                 Arg = true;
                                 break;
@@ -715,7 +715,7 @@ namespace ELPPasswordChange
                 ExitForm();
             }
         }
-        private const int FSW_HIDE = 0;
+        private const int SW_HIDE = 0;
         private const int SW_SHOW = 5;
         private const int WS_EX_APPWINDOW = 0x00040000;
         private const int GWL_EXSTYLE = -20;
@@ -740,7 +740,7 @@ namespace ELPPasswordChange
                 string EgInfo = string.Empty;
                 txt_StatusInfo.Text = string.Empty;
                 txt_StatusInfo.Foreground = Brushes.Red;
-                if (!string.IsNullOrEmpty(txt_OldPassword.Password) && !string.IsNullOrEmpty(txt_NewPassword.Password.ToString()))
+                if (!string.IsNullOrEmpty(txt_OldPassword.Password) && !string.IsNullOrEmpty(txt_NewPassword.Password))
                 {
                     if (txt_NewPassword.Password.Length >= 14)
                     {
@@ -748,15 +748,15 @@ namespace ELPPasswordChange
                         {
                             if (!ReviewHintPassword(txt_NewPassword.Password))
                             {
-                                string info = CharacterReview(txt_NewPassword.Password.ToString());
+                                string info = CharacterReview(txt_NewPassword.Password);
 
-                                string result = DServices.ChangePassword(txt_OldPassword.Password.ToString(), txt_NewPassword.Password.ToString());
+                                string result = DServices.ChangePassword(txt_OldPassword.Password, txt_NewPassword.Password);
                                 if (result == "Success")
                                 {
                                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => { txt_StatusInfo.Text = "Update Successfully..."; }));
                                     System.Windows.Forms.MessageBox.Show("Update Successfully...", "echolock", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.DefaultDesktopOnly);
-                                    Log.ErrorLogWrite("ELP-PC: Success", DServices._ExpiInfo);
-                                    Log.CreatAppRunLogFile();
+                                    Log.ErrorLogWrite("ELP-PC: Success", DServices._ExpiryInfo);
+                                    Log.CreateAppRunLogFile();
                                     Thread.Sleep(2000);
                                     ExitForm();
                                 }
@@ -768,8 +768,8 @@ namespace ELPPasswordChange
                                 {
                                     EgInfo = info;
                                 }
-                                string rslt = string.IsNullOrEmpty(info) ? ErrorMsg(result) : info + Environment.NewLine + ErrorMsg(result);
-                                txt_StatusInfo.Text = rslt;
+                                string statusText = string.IsNullOrEmpty(info) ? ErrorMsg(result) : info + Environment.NewLine + ErrorMsg(result);
+                                txt_StatusInfo.Text = statusText;
                             }
                             else
                             {

@@ -62,7 +62,7 @@ namespace ELPPasswordChange.AD
             return _expireDT;
         }
         internal static string _DayInfo = string.Empty;
-        internal static string _ExpiInfo = string.Empty;
+        internal static string _ExpiryInfo = string.Empty;
         internal static string _expDate = string.Empty;
         internal static string _expTime = string.Empty;
         /// <summary>
@@ -86,7 +86,7 @@ namespace ELPPasswordChange.AD
                     DateTime _expireDT = GetExpireDate();
                     if (_expireDT != DateTime.MinValue)
                     {
-                        _ExpiInfo = _expireDT.ToString("dd-MMM-yy HH:mm");
+                        _ExpiryInfo = _expireDT.ToString("dd-MMM-yy HH:mm");
                         _expDate = _expireDT.ToString("dd-MM-yyyy");
                         _expTime = _expireDT.ToString("HH:mm");
 
@@ -129,7 +129,7 @@ namespace ELPPasswordChange.AD
                             _isVisible = false;
                             _isExit = true;
                             // Far from expiry, only today's run-log file is created.
-                            Log.CreatAppRunLogFile();
+                            Log.CreateAppRunLogFile();
                         }
                         _result.Days = _ts.Days;
                     }
@@ -165,7 +165,7 @@ namespace ELPPasswordChange.AD
             {
                 // Runs on every path, including the wrong-domain path, with whatever the static
                 // fields hold, possibly values from an earlier call.
-                Log.ErrorLogWrite("ElpPC - PasswordExpired", _ExpiInfo + "|" + _DayInfo);
+                Log.ErrorLogWrite("ElpPC - PasswordExpired", _ExpiryInfo + "|" + _DayInfo);
             }
             return _result;
         }
@@ -235,7 +235,7 @@ namespace ELPPasswordChange.AD
                 {
                     Log.ErrorLogWrite("ElpPC ChangePassword", _error);
                 }
-                _status = _ex.Message.ToString();
+                _status = _ex.Message;
             }
             return _status;
         }

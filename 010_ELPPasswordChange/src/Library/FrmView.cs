@@ -13,7 +13,6 @@ namespace ELPPasswordChange.Library
     /// </summary>
     class FrmView
     {
-        const int FSW_HIDE = 0;
         const int SW_SHOW = 5;
         const int WS_EX_APPWINDOW = 0x40000;
         const int GWL_EXSTYLE = -0x14;
@@ -26,14 +25,14 @@ namespace ELPPasswordChange.Library
         /// Acts only on a process with this name owned by the current user, so another session's
         /// instance is ignored. Returns true once one window was shown.
         /// </summary>
-        internal static bool BringFrontWinForm(string appName, bool isMaximiz = false)
+        internal static bool BringFrontWinForm(string appName, bool isMaximize = false)
         {
             bool _isAppRunning = false;
             string _processOwner = null;
             try
             {
-                Process[] pp = Process.GetProcessesByName(appName);
-                foreach (var p in pp)
+                Process[] processes = Process.GetProcessesByName(appName);
+                foreach (var p in processes)
                 {
                     _processOwner = GetProcessOwner(p.Id).ToLower();
                     // The owner was already lower-cased, so the "SYSTEM" comparison never matches.
@@ -44,7 +43,7 @@ namespace ELPPasswordChange.Library
                         // Shown normal first so a minimised or hidden window is restored before
                         // the maximise or restore call.
                         WinAPI.SafeNativeMethods.ShowWindow(p.MainWindowHandle, SW_SHOWNORMAL);
-                        if (isMaximiz)												
+                        if (isMaximize)												
                         {															
                             WinAPI.SafeNativeMethods.ShowWindow(p.MainWindowHandle, SW_SHOWMAXIMIZED);	
                         }															
@@ -74,19 +73,19 @@ namespace ELPPasswordChange.Library
         /// </summary>
         internal static string GetProcessOwner(int processId)
         {
-            string[] sidArray = null;
+            string[] ownerArgs = null;
             try
             {
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * From Win32_Process Where ProcessID = " + processId))
                 using (ManagementObjectCollection results = searcher.Get())
                     foreach (ManagementObject mo in results)
                     {
-                        sidArray = new string[] { string.Empty, string.Empty };
+                        ownerArgs = new string[] { string.Empty, string.Empty };
                         // GetOwner fills the array with user and domain. A return value of 0 means
                         // success.
-                        if (Convert.ToInt32(mo.InvokeMethod("GetOwner", sidArray)) == 0)
+                        if (Convert.ToInt32(mo.InvokeMethod("GetOwner", ownerArgs)) == 0)
                         {
-                            return sidArray[0];
+                            return ownerArgs[0];
                         }
                     }
                 return "SYSTEM";

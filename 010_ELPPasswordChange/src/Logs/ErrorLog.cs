@@ -35,7 +35,7 @@ namespace ELPPasswordChange.Logs
         /// </summary>
         internal static string GetErrorMsg(Exception exception)
         {
-            string _errorMesage = string.Empty;
+            string _errorMessage = string.Empty;
             List<string> _message = new List<string>();
             List<string> _innerMessage = new List<string>();
             try
@@ -63,13 +63,13 @@ namespace ELPPasswordChange.Logs
                     _innerMessage = _message.Distinct().ToList();
                     if (_innerMessage != null && _innerMessage.Count > 0)
                     {
-                        _errorMesage = string.Join("|", _innerMessage);
+                        _errorMessage = string.Join("|", _innerMessage);
                     }                    
                 }
             }
             catch (Exception _ex)
             { }
-            return _errorMesage;
+            return _errorMessage;
         }
         /// <summary>
         /// Recursive: the list holds the given exception first, then each inner one in depth order.

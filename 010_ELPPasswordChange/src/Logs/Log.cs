@@ -20,16 +20,16 @@ namespace ELPPasswordChange.Logs
         /// One process-wide lock serialises appends from different threads. It does nothing across
         /// processes.
         /// </summary>
-        private static  ReaderWriterLock aLog = new ReaderWriterLock();
+        private static  ReaderWriterLock logLock = new ReaderWriterLock();
         internal static void ErrorLogWrite(string Eventdetails, string ErrMsg)
         {
             string _userAccount = Environment.UserName.ToLower();
-            string _appVesion = SysInfo.GetAppVersionID();
+            string _appVersion = SysInfo.GetAppVersionID();
             ErrorLogModel _log = new ErrorLogModel
             {
                 ErrorMessage = ErrMsg,
                 ErrorOn = DateTime.UtcNow,
-                EventDetails = Eventdetails + "|" +_appVesion,
+                EventDetails = Eventdetails + "|" +_appVersion,
                 HostName = Environment.MachineName.ToUpper(),
                 UserAccount = _userAccount, 
                 ServiceTag = SysInfo.GetBiosSNo()
@@ -62,7 +62,7 @@ namespace ELPPasswordChange.Logs
             {
                 // An int.MaxValue timeout means the call waits for the lock without a practical
                 // limit.
-                aLog.AcquireWriterLock(int.MaxValue);
+                logLock.AcquireWriterLock(int.MaxValue);
                 
                 // AppendAllLines creates the file if it is missing, but not its folder.
                 File.AppendAllLines(FullPathName, new string[] { TextLog });
@@ -74,7 +74,7 @@ namespace ELPPasswordChange.Logs
             }
             finally
             {
-                aLog.ReleaseWriterLock();
+                logLock.ReleaseWriterLock();
             }
         }
 
@@ -82,7 +82,7 @@ namespace ELPPasswordChange.Logs
         /// Ensures today's run-log file and its folder exist. Returns true when the file is present
         /// afterwards, and false on any error.
         /// </summary>
-        internal static bool CreatAppRunLogFile()
+        internal static bool CreateAppRunLogFile()
         {
             bool _isFileAvailable = false;
             try
@@ -162,7 +162,6 @@ namespace ELPPasswordChange.Logs
         {
             try
             {
-                string _fileViewLogDir = GetAppRunLogFile;
                 {
                     //Delete all the older files
                     DateTime _expiryDate;
