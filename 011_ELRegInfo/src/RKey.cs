@@ -53,26 +53,26 @@ namespace ELRegInfo
         private static RegistryOutputModel GetRegValue(RegistryHive registryHive, string RegPath, string RegKey, string RegValue)
         {
             RegistryOutputModel regOutputModel = new RegistryOutputModel();
-            RegistryKey rKey = null, rkeyP = null;
+            RegistryKey rKey = null, subKey = null;
             try
             {
                 using (rKey = GetRKey(registryHive))
                 {
                     if (rKey != null)
                     {
-                        using (rkeyP = rKey.OpenSubKey(RegPath))
+                        using (subKey = rKey.OpenSubKey(RegPath))
                         {
-                            if (rkeyP != null)
+                            if (subKey != null)
                             {
                                 if (!string.IsNullOrEmpty(RegKey))
                                 {
-                                    var gRegKeyValue = rkeyP.GetValue(RegKey);
+                                    var rawValue = subKey.GetValue(RegKey);
 
                                     // A missing value gives null Output, so that case and an empty
                                     // value both fall to status 3 when an expected value is set.
-                                    string FpkVersion = gRegKeyValue == null ? null : gRegKeyValue.ToString();
+                                    string readValue = rawValue == null ? null : rawValue.ToString();
 
-                                    regOutputModel.Output = FpkVersion;
+                                    regOutputModel.Output = readValue;
 
                                     // With no expected value the check only reports what was read,
                                     // and status 1 is set even when the value is missing.
@@ -85,7 +85,7 @@ namespace ELRegInfo
                                         // The comparison ignores case by lowering both sides;
                                         // status 2 is a match, and status 3 covers a mismatch or
                                         // an empty value read.
-                                        if (!string.IsNullOrEmpty(FpkVersion) && (FpkVersion.ToLower() == RegValue.ToLower()))
+                                        if (!string.IsNullOrEmpty(readValue) && (readValue.ToLower() == RegValue.ToLower()))
                                         {
                                             regOutputModel.StatusID = 2;
                                         }
@@ -126,8 +126,8 @@ namespace ELRegInfo
             {
                 if (rKey != null)
                     rKey.Dispose();
-                if (rkeyP != null)
-                    rkeyP.Dispose();
+                if (subKey != null)
+                    subKey.Dispose();
             }
             return regOutputModel;
         }
@@ -140,21 +140,21 @@ namespace ELRegInfo
                 {
                     if (rKey != null)
                     {
-                        using (RegistryKey rKeyP = rKey.OpenSubKey(RegPath, true))
+                        using (RegistryKey subKey = rKey.OpenSubKey(RegPath, true))
                         {
-                            if (rKeyP != null)
+                            if (subKey != null)
                             {
                                 // This only writes under LocalMachine in the view chosen by
                                 // GetRKey. A missing path, a failure or success all return an
                                 // empty string.
-                                rKeyP.SetValue(RegName, RegValue, ValueKind);
+                                subKey.SetValue(RegName, RegValue, ValueKind);
                             }
                         }
                         rKey.Close();
                     }
                 }
             }
-            catch (Exception) { msg = string.Empty; ; }
+            catch (Exception) { msg = string.Empty; }
             return msg;
         }
         private static RegistryHive GetRHive(string rHive)
