@@ -145,15 +145,15 @@ namespace Tests
         {
             Svc.useraccount = "root";
             Svc.IsLocked = false;
-            AppRun._dtMasterConfig.Clear();
+            AppRun._masterConfig.Clear();
             AppRun.GetConfigInfo("root");
-            RAppConfig cached = AppRun._dtMasterConfig.Single();
+            RAppConfig cached = AppRun._masterConfig.Single();
             Assert.Equal("report", cached.Datatable.Rows[0]["AppName"]);
 
             Svc.IsLocked = true;
             cached.Datatable = new DataTable();
             AppRun.GetConfigInfo("root");
-            Assert.Same(cached, AppRun._dtMasterConfig.Single());
+            Assert.Same(cached, AppRun._masterConfig.Single());
             Assert.Equal(0, cached.Datatable.Rows.Count);
             Svc.IsLocked = false;
         }

@@ -17,13 +17,12 @@ namespace OtherSvcEL
             // entry never throws to the caller.
             try
             {
-                string str = "";               
                 // The session user comes first; the managed-object lookup below is tried only when
                 // that yields null or empty.
-                str = userInfo.GetNtUserName((int)userInfo.GetSessionId());
-                if (string.IsNullOrEmpty(str))
+                string userAccount = userInfo.GetNtUserName((int)userInfo.GetSessionId());
+                if (string.IsNullOrEmpty(userAccount))
                 {
-                    str = Helper.MngObject.GetUsernamefromMngObject();
+                    userAccount = Helper.MngObject.GetUsernamefromMngObject();
                 }
                 
                 // The record time is UTC, while the startup failure log in Main uses local
@@ -34,7 +33,7 @@ namespace OtherSvcEL
                     ErrorOn = System.DateTime.UtcNow,
                     EventDetails = Eventdetails,
                     HostName = System.Environment.MachineName,
-                    UserAccount = (string.IsNullOrEmpty(str)) ? "System" : str,
+                    UserAccount = (string.IsNullOrEmpty(userAccount)) ? "System" : userAccount,
                     ServiceTag = Helper.MngObject.GetBiosSNo()
                 }, FilePath, Helper.LogPusher.LogKey);
             }

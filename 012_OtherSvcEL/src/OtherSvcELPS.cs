@@ -18,8 +18,8 @@ namespace OtherSvcEL
         /// Placeholder name returned whenever no real user can be resolved; AddCurrentUser never
         /// caches it.
         /// </summary>
-        const string NAMING = "System";
-        private static readonly ITerminalServicesManager _manage = new TerminalServicesManager();
+        const string DefaultUser = "System";
+        private static readonly ITerminalServicesManager _terminalServices = new TerminalServicesManager();
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
         public static extern uint WTSGetActiveConsoleSessionId();
@@ -30,7 +30,7 @@ namespace OtherSvcEL
         {
             // Any name other than "local" (case-insensitive) is opened as a remote terminal
             // server.
-            return !serverName.Equals("local", StringComparison.InvariantCultureIgnoreCase) ? _manage.GetRemoteServer(serverName) : _manage.GetLocalServer();
+            return !serverName.Equals("local", StringComparison.InvariantCultureIgnoreCase) ? _terminalServices.GetRemoteServer(serverName) : _terminalServices.GetLocalServer();
         }
 
         private static void AddCurrentUser(string NtUser, int SessionID)
@@ -38,9 +38,9 @@ namespace OtherSvcEL
             try
             {
                 // Empty names and the placeholder are skipped so the cache holds only real users.
-                if (!string.IsNullOrEmpty(NtUser) && NtUser != NAMING)
+                if (!string.IsNullOrEmpty(NtUser) && NtUser != DefaultUser)
                 {
-                    bool flag = false;
+                    bool found = false;
                     if (_currentUser.Count == 0)
                     {
                         _currentUser.Add(new CurrentUser
@@ -57,11 +57,11 @@ namespace OtherSvcEL
                             // only an exact name and session pair counts as a duplicate.
                             if (_currentUser[i].NtUser == NtUser && _currentUser[i].SessionID == SessionID)
                             {
-                                flag = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!found)
                         {
                             _currentUser.Add(new CurrentUser
                             {
@@ -81,42 +81,42 @@ namespace OtherSvcEL
         {
             try
             {
-                string str = NAMING;
+                string userName = DefaultUser;
                 NTAccount ntAccount;
                 // Cleared first so a failed lookup does not leave the previous session's client
                 // name behind.
                 ClientName = "";
-                using (ITerminalServer serverFromName = GetServerFromName(ELBL.Helper.SysInfo.GetSystemName()))
+                using (ITerminalServer server = GetServerFromName(ELBL.Helper.SysInfo.GetSystemName()))
                 {
-                    serverFromName.Open();
-                    ntAccount = serverFromName.GetSession(sessionId).UserAccount;
-                    ClientName = serverFromName.GetSession(sessionId).ClientName;
-                    serverFromName.Close();
+                    server.Open();
+                    ntAccount = server.GetSession(sessionId).UserAccount;
+                    ClientName = server.GetSession(sessionId).ClientName;
+                    server.Close();
                 }
 
                 if (ntAccount.ToString().Contains('\\'))
                 {
-                    str = ntAccount.ToString().Split('\\')[1].ToString();
+                    userName = ntAccount.ToString().Split('\\')[1];
                     try
                     {
-                        AddCurrentUser(str, sessionId);
+                        AddCurrentUser(userName, sessionId);
                     }
                     catch
                     {
                     }
-                    return str;
+                    return userName;
                 }
 
                 // An account without a backslash is cached and returned as written.
-                str = ntAccount.ToString();
+                userName = ntAccount.ToString();
                 try
                 {
-                    AddCurrentUser(str, sessionId);
+                    AddCurrentUser(userName, sessionId);
                 }
                 catch
                 {
                 }
-                return str;
+                return userName;
             }
             catch
             {
@@ -130,7 +130,7 @@ namespace OtherSvcEL
         /// </summary>
         internal static string GetDisconnectUser(Int32 SessionID, string Session = "")
         {
-            string str = NAMING;
+            string userName = DefaultUser;
             try
             {
                 if (_currentUser.Count > 0)
@@ -141,7 +141,7 @@ namespace OtherSvcEL
                         // were cached against it.
                         if (_currentUser[i].SessionID == SessionID)
                         {
-                            str = _currentUser[i].NtUser;
+                            userName = _currentUser[i].NtUser;
                             if (Session == "Del")
                             {
                                 _currentUser.RemoveAt(i);
@@ -149,14 +149,14 @@ namespace OtherSvcEL
                             }
                             break;
                         }
-                        str = NAMING;
+                        userName = DefaultUser;
                     }
                 }
-                return str;
+                return userName;
             }
             catch
             {
-                return NAMING;
+                return DefaultUser;
             }
         }
 
@@ -173,7 +173,7 @@ namespace OtherSvcEL
             catch (Exception)
             {
             }
-            return (uint)sessionId;
+            return sessionId;
         }
     }
 

@@ -30,7 +30,7 @@ namespace OtherSvcEL
 		internal static ELMod.PCInfo.UserHostModel UserHost = new ELMod.PCInfo.UserHostModel();
 		internal static ELMod.Scheduler.AppRunConfiguration[] runConfigurations;
 		internal static bool IsLocked = false;
-		internal static int logOffReview = 0;
+		internal static int loggedOffSession = 0;
 		internal static Dictionary<string, System.Timers.Timer> eventTimerMapping = new Dictionary<string, System.Timers.Timer>();
 		internal static bool isInitialized = false;
 		internal static bool isLogonTrigger = false;
@@ -132,7 +132,7 @@ namespace OtherSvcEL
 		{
 			if (session.Reason == SessionChangeReason.SessionLogon)
 			{
-				logOffReview = 0;
+				loggedOffSession = 0;
 				useraccount = userInfo.GetNtUserName(session.SessionId);
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
@@ -145,7 +145,7 @@ namespace OtherSvcEL
 			else if (session.Reason == SessionChangeReason.SessionLock)
 			{
 				IsLocked = true;
-				logOffReview = 0;
+				loggedOffSession = 0;
 				useraccount = userInfo.GetNtUserName(session.SessionId);
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
@@ -153,7 +153,7 @@ namespace OtherSvcEL
 			}
 			else if (session.Reason == SessionChangeReason.SessionUnlock)
 			{
-				IsLocked = false; logOffReview = 0;
+				IsLocked = false; loggedOffSession = 0;
 				useraccount = userInfo.GetNtUserName(session.SessionId);
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
@@ -175,44 +175,44 @@ namespace OtherSvcEL
 				// Remember the logged-off session so a following disconnect for the same session
 				// calls GetDisconnectUser with "Del". Every connect, logon, lock and unlock event
 				// sets it back to 0.
-				logOffReview = session.SessionId;
+				loggedOffSession = session.SessionId;
 				// The next logon runs the logon apps again.
 				isLogonTrigger = false;
-				useraccount = userInfo.GetDisconnectUser(logOffReview, "");
+				useraccount = userInfo.GetDisconnectUser(loggedOffSession, "");
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
 				_appTrigList = new List<AppTriggerInfo>();
 			}
 			else if (session.Reason == SessionChangeReason.ConsoleDisconnect)
 			{
-				if (logOffReview == session.SessionId)
+				if (loggedOffSession == session.SessionId)
 					useraccount = userInfo.GetDisconnectUser(session.SessionId, "Del");
 				else
-					useraccount = userInfo.GetDisconnectUser(logOffReview, "");
+					useraccount = userInfo.GetDisconnectUser(loggedOffSession, "");
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
 				_appTrigList = new List<AppTriggerInfo>();
 			}
 			else if (session.Reason == SessionChangeReason.RemoteDisconnect)
 			{
-				if (logOffReview == session.SessionId)
+				if (loggedOffSession == session.SessionId)
 					useraccount = userInfo.GetDisconnectUser(session.SessionId, "Del");
 				else
-					useraccount = userInfo.GetDisconnectUser(logOffReview, "");
+					useraccount = userInfo.GetDisconnectUser(loggedOffSession, "");
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
 				_appTrigList = new List<AppTriggerInfo>();
 			}
 			else if (session.Reason == SessionChangeReason.ConsoleConnect)
 			{
-				logOffReview = 0;
+				loggedOffSession = 0;
 				useraccount = userInfo.GetNtUserName(session.SessionId);
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
 			}
 			else if (session.Reason == SessionChangeReason.RemoteConnect || session.Reason == SessionChangeReason.SessionRemoteControl)
 			{
-				logOffReview = 0;
+				loggedOffSession = 0;
 				useraccount = userInfo.GetNtUserName(session.SessionId);
 				UserHost.UserAccount = useraccount;
 				ELBL.Directories.FileInfo.username = useraccount;
@@ -329,10 +329,10 @@ namespace OtherSvcEL
 					//AppSessionSchedule
 					if (appSessionRuns != null)
 					{
-						foreach (var svcTimer in appSessionRuns.Where(x => x.IsLock))
+						foreach (var appRun in appSessionRuns.Where(x => x.IsLock))
 						{
-							if (ReviewAppTriggerRun("Lock", svcTimer.AppName))
-                                global::OtherSvcEL.Helper.Scheduler.InitiateProcess(svcTimer.AppPath, svcTimer.Parm, svcTimer.IsAdmin);
+							if (ReviewAppTriggerRun("Lock", appRun.AppName))
+                                global::OtherSvcEL.Helper.Scheduler.InitiateProcess(appRun.AppPath, appRun.Parm, appRun.IsAdmin);
 						}
 					}
 					else
@@ -391,10 +391,10 @@ namespace OtherSvcEL
 
 				if (appSessionRuns != null)
 				{
-					foreach (var svcTimer in appSessionRuns.Where(x => x.IsUnlock))
+					foreach (var appRun in appSessionRuns.Where(x => x.IsUnlock))
 					{
-						if (ReviewAppTriggerRun("Unlock", svcTimer.AppName))
-                            global::OtherSvcEL.Helper.Scheduler.InitiateProcess(svcTimer.AppPath, svcTimer.Parm, svcTimer.IsAdmin);
+						if (ReviewAppTriggerRun("Unlock", appRun.AppName))
+                            global::OtherSvcEL.Helper.Scheduler.InitiateProcess(appRun.AppPath, appRun.Parm, appRun.IsAdmin);
 					}
 				}
 				else
@@ -424,7 +424,7 @@ namespace OtherSvcEL
 		/// </summary>
 		private static bool ReviewAppTriggerRun(string TriggerAt, string AppName)
 		{
-			bool _b = true;
+			bool canRun = true;
 			try
 			{
 				if (_appTrigList != null && _appTrigList.Count > 0)
@@ -433,42 +433,42 @@ namespace OtherSvcEL
 					// AppName comparisons are case-insensitive. TriggerAt must match exactly, such
 					// as "Lock" or "Unlock".
 					var maxCount = runConfigurations.FirstOrDefault(x => x.AppName.ToLower() == AppName.ToLower())?.Occurrence;
-					List<AppTriggerInfo> _getSrvAppRunInfo = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).ToList();
+					List<AppTriggerInfo> matchingRuns = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).ToList();
 					// With no matching entry, these FirstOrDefault calls yield 0 and
 					// DateTime.MinValue. The MinValue check below relies on that.
-					var _tCount = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).Select(x => x.TriggerCount).FirstOrDefault();
-					var _lastRunDt = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).Select(x => x.TriggerOn).FirstOrDefault();
-					var _dt = DateTime.UtcNow.Date;
-					if (maxCount > 0 && _lastRunDt != DateTime.MinValue && _tCount > maxCount && _lastRunDt == _dt)
+					var triggerCount = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).Select(x => x.TriggerCount).FirstOrDefault();
+					var lastRunDate = _appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).Select(x => x.TriggerOn).FirstOrDefault();
+					var today = DateTime.UtcNow.Date;
+					if (maxCount > 0 && lastRunDate != DateTime.MinValue && triggerCount > maxCount && lastRunDate == today)
 					{
-						_b = false;
+						canRun = false;
 					}
 					else
 					{
 						// Three outcomes: add a new entry at count 1, restart at count 1 on a new
 						// UTC day, or increment the count. The increment is a side effect inside
 						// Select, so the ToList is what makes it run.
-						if (_getSrvAppRunInfo == null || _getSrvAppRunInfo.Count == 0)
+						if (matchingRuns == null || matchingRuns.Count == 0)
 							_appTrigList.Add(new AppTriggerInfo() { AppName = AppName, TriggerCount = 1, TriggerAt = TriggerAt, TriggerOn = DateTime.UtcNow.Date });
-						else if (_lastRunDt != _dt)
-							_appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).ToList().ForEach(f => { f.TriggerCount = 1; f.TriggerOn = _dt; });
+						else if (lastRunDate != today)
+							_appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower() && x.TriggerAt == TriggerAt).ToList().ForEach(f => { f.TriggerCount = 1; f.TriggerOn = today; });
 						else
-							_appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower()  && x.TriggerAt == TriggerAt).Select(s => s.TriggerCount = (_tCount + 1)).ToList();
-						_b = true;
+							_appTrigList.Where(x => x.AppName.ToLower() == AppName.ToLower()  && x.TriggerAt == TriggerAt).Select(s => s.TriggerCount = (triggerCount + 1)).ToList();
+						canRun = true;
 					}
 				}
 				else
 				{
 					_appTrigList.Add(new AppTriggerInfo() { AppName = AppName, TriggerCount = 1, TriggerAt = TriggerAt , TriggerOn = DateTime.UtcNow.Date});
-					_b = true;
+					canRun = true;
 				}
 			}
 			catch (Exception)
 			{
 				// Any failure allows the launch rather than blocking it.
-				_b = true;
+				canRun = true;
 			}
-			return _b;
+			return canRun;
 		}
 
 
@@ -513,11 +513,11 @@ namespace OtherSvcEL
 					SetConfig(0);
 					if (appSessionRuns != null)
 					{
-						foreach (var svcTimer in appSessionRuns.Where(x => x.IsLogon))
+						foreach (var appRun in appSessionRuns.Where(x => x.IsLogon))
 						{
                             // Logon launches are not passed through ReviewAppTriggerRun, so they
                             // are not counted or throttled.
-                            global::OtherSvcEL.Helper.Scheduler.InitiateProcess(svcTimer.AppPath, svcTimer.Parm, svcTimer.IsAdmin);
+                            global::OtherSvcEL.Helper.Scheduler.InitiateProcess(appRun.AppPath, appRun.Parm, appRun.IsAdmin);
 						}
 					}
 					else

@@ -10,7 +10,7 @@ namespace OtherSvcEL.Helper
 {
     class AppRun
     {
-        internal static List<RAppConfig> _dtMasterConfig = new List<RAppConfig> { };
+        internal static List<RAppConfig> _masterConfig = new List<RAppConfig> { };
         /// <summary>
         /// Refreshes the cached "AppRun" settings only while an account is set and the session is
         /// not locked.
@@ -33,8 +33,8 @@ namespace OtherSvcEL.Helper
             {
                 // Replaces any older entry for the same setting name and user, compared without
                 // case.
-                _dtMasterConfig.RemoveAll(x => x.ConfigInfo.ToLower() == CInfo.ToLower() && x.UserAccount.ToLower() == User.ToLower());
-                _dtMasterConfig.Add(new RAppConfig
+                _masterConfig.RemoveAll(x => x.ConfigInfo.ToLower() == CInfo.ToLower() && x.UserAccount.ToLower() == User.ToLower());
+                _masterConfig.Add(new RAppConfig
                 {
                     ConfigInfo = CInfo,
                     UserAccount = User,

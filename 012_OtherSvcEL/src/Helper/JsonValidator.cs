@@ -12,10 +12,9 @@ namespace OtherSvcEL.Helper
         private static bool IsValidJson<T>(string data)
         {
             bool isValid = true;
-            Type t = typeof(T);
             try
             {
-                JsonConvert.DeserializeObject(data, t);
+                JsonConvert.DeserializeObject(data, typeof(T));
             }
             catch (Exception)
             {

@@ -69,27 +69,27 @@ namespace OtherSvcEL.Helper
             LandingMovement(logPushRequest.StagingFile, logPushRequest.LandingFile);
             if (File.Exists(logPushRequest.LandingFile))
             {
-                List<string> csvLines = File.ReadAllLines(logPushRequest.LandingFile).ToList();
+                List<string> logLines = File.ReadAllLines(logPushRequest.LandingFile).ToList();
                 // Error logs are merged before sending so repeated errors go out once.
                 if (logPushRequest.ApiPath.ToLower().Contains("error"))
                 {
-                    csvLines = GroupError(csvLines);
+                    logLines = GroupError(logLines);
                 }
 
                 // GroupError can return null, which skips sending.
-                if (csvLines != null && csvLines.Any())
+                if (logLines != null && logLines.Any())
                 {
                     List<int> toRemove = new List<int>();
-                    for (int i = 0; i < csvLines.Count; i++)
+                    for (int i = 0; i < logLines.Count; i++)
                     {
                         // An empty line leaves result unchanged, so it is removed if the previous
                         // line succeeded. A line that does not decrypt stays, and the lines after it
                         // are still sent.
-                        if (!string.IsNullOrEmpty(csvLines[i]))
+                        if (!string.IsNullOrEmpty(logLines[i]))
                         {
                             try
                             {
-                                result = ELBL.Logging.Logger.SendLog(Crypto.Decrypt(csvLines[i], logPushRequest.Password), logPushRequest.ServiceName, logPushRequest.ApiPath);
+                                result = ELBL.Logging.Logger.SendLog(Crypto.Decrypt(logLines[i], logPushRequest.Password), logPushRequest.ServiceName, logPushRequest.ApiPath);
                             }
                             catch (Exception)
                             {
@@ -107,13 +107,13 @@ namespace OtherSvcEL.Helper
                         // removing 1 and 3 from five lines deletes 3 then 1.
                         for (int i = toRemove.Count - 1; i >= 0; i--)
                         {
-                            csvLines.RemoveAt(toRemove[i]);
+                            logLines.RemoveAt(toRemove[i]);
                         }
                         try
                         {
                             // Only lines that failed to send stay in the landing file for the next
                             // run.
-                            File.WriteAllLines(logPushRequest.LandingFile, csvLines);
+                            File.WriteAllLines(logPushRequest.LandingFile, logLines);
                         }
                         catch (Exception ex)
                         {
@@ -146,10 +146,10 @@ namespace OtherSvcEL.Helper
                 if (File.Exists(stagingFile))
                 {
                     currentFile = Path.GetFileNameWithoutExtension(stagingFile);
-                    string[] csvLines = File.ReadAllLines(stagingFile);
-                    if (csvLines != null && csvLines.Length > 0)
+                    string[] logLines = File.ReadAllLines(stagingFile);
+                    if (logLines != null && logLines.Length > 0)
                     {
-                        File.AppendAllLines(landingFile, csvLines);
+                        File.AppendAllLines(landingFile, logLines);
                         // The staging file is emptied, not deleted, only after its lines are
                         // safely appended.
                         File.WriteAllText(stagingFile, string.Empty);
@@ -179,11 +179,11 @@ namespace OtherSvcEL.Helper
         /// </summary>
         private static List<string> GroupError(List<string> currentErrors)
         {
-            List<string> responseModels = null;
+            List<string> groupedLines = null;
             List<ErrorLogModel> errorLogModels = new List<ErrorLogModel>();
             if (currentErrors != null && currentErrors.Any())
             {
-                responseModels = currentErrors;
+                groupedLines = currentErrors;
                 try
                 {
                     for (int i = 0; i < currentErrors.Count; i++)
@@ -192,7 +192,7 @@ namespace OtherSvcEL.Helper
                         // partway, they are returned as they were read, ungrouped.
                         errorLogModels.Add(JsonConvert.DeserializeObject<ErrorLogModel>(Crypto.Decrypt(currentErrors[i], LogKey)));
                     }
-                    responseModels = errorLogModels.GroupBy(x => new { x.ErrorMessage, x.EventDetails, x.UserAccount })
+                    groupedLines = errorLogModels.GroupBy(x => new { x.ErrorMessage, x.EventDetails, x.UserAccount })
                         .Select(x => new ErrorLogModel
                         {
                             ErrorMessage = x.Key.ErrorMessage,
@@ -202,11 +202,11 @@ namespace OtherSvcEL.Helper
                             ServiceTag = x.LastOrDefault().ServiceTag,
                             UserAccount = x.Key.UserAccount
                         }).Select(x => JsonConvert.SerializeObject(x)).ToList();
-                    responseModels = responseModels.Select(x => Crypto.Encrypt(x, LogKey)).ToList();
+                    groupedLines = groupedLines.Select(x => Crypto.Encrypt(x, LogKey)).ToList();
                 }
                 catch { }
             }
-            return responseModels;
+            return groupedLines;
         }
     }
 }

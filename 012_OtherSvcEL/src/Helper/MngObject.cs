@@ -47,7 +47,7 @@ namespace OtherSvcEL.Helper
                 using (ManagementObjectSearcher mos = new ManagementObjectSearcher("select username from win32_computersystem"))
                 {
                     userName = (string)mos.Get().Cast<ManagementBaseObject>().ToList().First()["username"];
-                    userName = userName.Split('\\')[1].ToString();
+                    userName = userName.Split('\\')[1];
                 }
             }
             catch

@@ -17,7 +17,7 @@ namespace OtherSvcEL.Helper
     /// </summary>
     class Scheduler
     {
-        private const string Review = "AppReview";
+        private const string AppReviewEvent = "AppReview";
 
         /// <summary>The timer of each scheduled app by its name, and the review timer.</summary>
         internal static Dictionary<string, Timer> Timers = new Dictionary<string, Timer>();
@@ -31,8 +31,8 @@ namespace OtherSvcEL.Helper
             {
                 foreach (AppRunConfiguration config in runConfigurations.Where(c => !Timers.ContainsKey(c.AppName)))
                     Timers[config.AppName] = Start(config.TimeInterval, () => RunApp(config));
-                if (!Timers.ContainsKey(Review))
-                    Timers[Review] = Start(appReviewSec ?? 60, EndOverdueApps);
+                if (!Timers.ContainsKey(AppReviewEvent))
+                    Timers[AppReviewEvent] = Start(appReviewSec ?? 60, EndOverdueApps);
             }
             ELBL.Logs.LogTest($"InitializeSchedulers: {user}|{runConfigurations.Length}|{DateTime.Now}");
         }
