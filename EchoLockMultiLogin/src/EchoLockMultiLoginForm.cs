@@ -218,8 +218,8 @@ namespace EchoLockMultiLogin
                             if (_multiLogin[i].ComputerName.ToLower() != Environment.MachineName.ToLower())
                             {
                                 closePC = _multiLogin[i].ComputerName;
-                                closeSessionID = _multiLogin[i].ComputerSession;
-                                RemoteHostIP = _multiLogin[i].ClientAddress;
+                                closeSessionID = _multiLogin[i].ComputerSession.ToString();
+                                RemoteHostIP = _multiLogin[i].ClientAddress.ToString();
 
                                 // The time is taken before the attempt, so both log entries carry
                                 // the same time.

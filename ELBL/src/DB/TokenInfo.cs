@@ -86,7 +86,7 @@ namespace ELBL.DB
                         {
                             // On a failed status the token fields stay empty, so callers must
                             // check tokenError.
-                            tokenModel.tokenError = response.ReasonPhrase;
+                            tokenModel.tokenError = response.ReasonPhrase.ToString();
                         }
                     }
                 }
